@@ -1,0 +1,30 @@
+using UnityEngine;
+using UnityStandardAssets.Cameras;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityEngine.Rendering;
+
+/// <summary>
+/// Sets horse and jockey choices to 1 and disables itself once an object tagged player exists.
+/// </summary>
+public class CameraControlNetwork : MonoBehaviour {
+
+
+    GameObject palyer;
+	// Use this for initialization
+	void Start () {
+
+
+        PlayerPrefs.SetInt("horse", 1);
+        PlayerPrefs.SetInt("jockey", 1);
+        PlayerPrefs.Save();
+    }
+	
+	// Update is called once per frame
+	void Update () {
+        if(GameObject.FindWithTag("player") != null)
+        {
+            gameObject.SetActive(false);
+        }
+    }
+}

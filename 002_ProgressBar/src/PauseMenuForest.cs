@@ -1,0 +1,224 @@
+	using UnityEngine;
+	using UnityEngine.SceneManagement;
+	using System.Collections;
+	using UnityEngine.EventSystems;
+	using UnityEngine.UI;
+
+	/// <summary>
+	/// Forest pause menu; unlike the other menus it keeps volumes in PlayerPrefs, while saving
+	/// still goes through MobileDataManager.
+	/// </summary>
+	public class PauseMenuForest : MonoBehaviour {
+
+		public GameObject pausepanel;
+		public GameObject hudpanel;
+		public GameObject optionpanel;
+		public GameObject helppanel;
+
+		bool pause;
+		public AudioSource[] a;
+		public Slider[] sliderObj;
+		GameObject selectedObject;
+		MobileDataManager msm;
+		bool loading;
+		void Start () {
+		if (PlayerPrefs.GetInt ("adsfree") == 0) {
+			GoogleMobileAd.Init ();
+			GoogleMobileAd.LoadInterstitialAd ();
+		}
+		// Forest music plays at 40% of the stored value.
+		a [0].volume = PlayerPrefs.GetFloat ("music")*0.4f;
+		a [1] = GameObject.FindWithTag ("player").GetComponent<AudioSource> ();
+		for (int i = 1; i < a.Length; i++) {
+			a [i].volume = PlayerPrefs.GetFloat ("sfx");
+		}
+		// With a[1] the horse here, this leaves it at 70% of the effects volume.
+		a [1].volume *= 0.7f;
+		sliderObj [0].value = PlayerPrefs.GetFloat ("music");
+			sliderObj [1].value = PlayerPrefs.GetFloat ("sfx");
+
+			StartCoroutine ("PlayerAudio");
+			msm = FindObjectOfType<MobileDataManager> ();
+		this.loading = false;
+		}
+
+		IEnumerator PauseAssign(){
+			while (!hudpanel.activeInHierarchy) {
+
+				yield return new WaitForSeconds (1f);
+			}
+			// Existing listeners are removed first so PauseFun is not added twice to the button.
+			GameObject.Find ("pause").GetComponent<Button> ().onClick.RemoveAllListeners ();
+			GameObject.Find ("pause").GetComponent<Button> ().onClick.AddListener (PauseFun);
+		}
+		IEnumerator PlayerAudio(){
+			yield return new WaitForSeconds (0.5f);
+			a [1] = GameObject.FindWithTag ("player").GetComponent<AudioSource> ();
+			// This multiplies whatever the new horse source already has, so the 70% factor
+			// compounds if it is the source found in Start.
+			a [1].volume *= 0.7f;
+
+		}
+		public void Resume(){
+		Time.timeScale = 1f;
+			hudpanel.SetActive (true);
+			pausepanel.SetActive (false);
+			pause = !pause;
+			// This loop starts at 0, so Resume restarts music as well, while the pause paths leave
+			// it alone.
+			for (int i = 0; i < a.Length; i++) {
+			if(i != 4)
+				a[i].Play ();
+			}
+			Cursor.visible = false;
+
+		}
+		public void Restart(){
+		if (!this.loading) {
+			Time.timeScale = 1f;
+			SpawnHorsesForest.flag = false;
+			RankInfoForest.timer = 0f;
+			SpawnHorsesForest.myhorse = false;
+			RankInfoForest.count = 1;
+			RankInfoForest.gameover = false;
+			SceneManager.LoadScene (SceneManager.GetActiveScene ().name);
+				msm.SaveGame ();
+			}
+		this.loading = true;
+		}
+		public void Home(){
+		if (!this.loading) {
+			StopAllCoroutines ();
+			// Releases assets no longer referenced before the menu scene loads.
+			Resources.UnloadUnusedAssets ();
+			Time.timeScale = 1f;
+			SpawnHorsesForest.flag = false;
+			RankInfoForest.timer = 0f;
+			SpawnHorsesForest.myhorse = false;
+			RankInfoForest.count = 1;
+			RankInfoForest.gameover = false;
+			if (PlayerPrefs.GetInt ("adsfree") == 0) {
+				GoogleMobileAd.LoadInterstitialAd ();
+				GoogleMobileAd.ShowInterstitialAd ();
+			}
+			SceneManager.LoadScene ("menu3d");
+				msm.SaveGame ();
+			this.loading = true;
+			}
+
+		}
+
+		public void Options(){
+			optionpanel.SetActive (true);
+			pausepanel.SetActive (false);
+			selectedObject = GameObject.Find ("music slider");
+			EventSystem.current.SetSelectedGameObject (selectedObject);
+
+		}
+
+		public void PauseFun(){
+			// Pausing needs a running race that is not over and no help panel showing.
+			if (!RankInfoForest.gameover && (SpawnHorsesForest.flag) && !helppanel.activeInHierarchy) {
+				if (!pause) {
+					Time.timeScale = 0f;
+					hudpanel.SetActive (false);
+					pausepanel.SetActive (true);
+					pause = !pause;
+					for (int i = 1; i < a.Length; i++) {
+					if (i != 4)	
+						a [i].Pause ();
+					}
+					Cursor.visible = true;
+					selectedObject = GameObject.Find ("resume");
+					EventSystem.current.SetSelectedGameObject (selectedObject);
+
+				} else if (optionpanel.activeInHierarchy) {
+					BackOptions ();
+				}
+				else if(pausepanel.activeInHierarchy){
+					Time.timeScale = 1f;
+					hudpanel.SetActive (true);
+					pausepanel.SetActive (false);
+					pause = !pause;
+					for (int i = 1; i < a.Length; i++) {
+						if(i != 4)
+							a [i].Play ();
+					}
+					Cursor.visible = false;
+				}
+			}
+		}
+
+		void Update () {
+
+
+			if (Input.GetKeyDown (KeyCode.Escape) || Input.GetKeyDown(KeyCode.KeypadEnter)) {
+				if (!RankInfoForest.gameover && (SpawnHorsesForest.flag) && !helppanel.activeInHierarchy) {
+					if (!pause) {
+						Time.timeScale = 0f;
+						hudpanel.SetActive (false);
+						pausepanel.SetActive (true);
+						pause = !pause;
+						for (int i = 1; i < a.Length; i++) {
+						if (i != 4)	
+							a [i].Pause ();
+						}
+						Cursor.visible = true;
+						selectedObject = GameObject.Find ("resume");
+						EventSystem.current.SetSelectedGameObject (selectedObject);
+
+					} else if (optionpanel.activeInHierarchy) {
+						BackOptions ();
+					}
+					else if(pausepanel.activeInHierarchy){
+						Time.timeScale = 1f;
+						hudpanel.SetActive (true);
+						pausepanel.SetActive (false);
+						pause = !pause;
+						for (int i = 1; i < a.Length; i++) {
+							if(i != 4)
+								a [i].Play ();
+						}
+						Cursor.visible = false;
+					}
+				} 
+			}
+			// The help panel is closed as soon as the race starts.
+			if (SpawnHorsesForest.flag) {
+				helppanel.SetActive (false);
+			}
+			
+		}
+
+		public void MusicSlider(Slider value){
+			
+			a [0].volume = value.value*0.4f;
+			PlayerPrefs.SetFloat ("music", value.value);
+			// PlayerPrefs.Save writes the value to disk at once rather than waiting for quit.
+			PlayerPrefs.Save ();
+		}
+
+		public void SFXSlider(Slider value){
+			for (int i = 1; i < a.Length; i++) {
+				a [i].volume = value.value;
+			}
+			// The horse gets 60% of the effects value, e.g. 0.5 gives 0.3.
+			a[1].volume = value.value*0.6f;
+			PlayerPrefs.SetFloat ("sfx", value.value);
+			PlayerPrefs.Save ();
+		}
+
+		public void DeselectSlider(){
+			a [2].Play ();
+		}
+
+		public void BackOptions(){
+			optionpanel.SetActive (false);
+			pausepanel.SetActive (true);
+			selectedObject = GameObject.Find ("resume");
+			EventSystem.current.SetSelectedGameObject (selectedObject);
+			msm.SaveGame ();
+
+		}
+
+	}
