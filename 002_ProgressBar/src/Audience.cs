@@ -27,7 +27,7 @@ public class Audience : MonoBehaviour
         player = GameObject.FindWithTag("player");
         while (true)
         {
-            if (PlayerPrefs.GetInt("multiplayer") != 1)
+            if (!SaveData.saveData.GetBool("multiplayer"))
             {
                 if (Vector3.Distance(player.transform.position, transform.position) < 100f)
                 {

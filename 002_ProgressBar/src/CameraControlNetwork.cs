@@ -15,9 +15,8 @@ public class CameraControlNetwork : MonoBehaviour {
 	void Start () {
 
 
-        PlayerPrefs.SetInt("horse", 1);
-        PlayerPrefs.SetInt("jockey", 1);
-        PlayerPrefs.Save();
+        SaveData.saveData.SetInt("horse", 1);
+        SaveData.saveData.SetInt("jockey", 1);
     }
 	
 	// Update is called once per frame

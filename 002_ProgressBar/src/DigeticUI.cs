@@ -26,7 +26,7 @@ public class DigeticUI : MonoBehaviour {
 
         child = GameObject.Find("nameui");
 
-        if(SaveData.saveData.GetBool("mulitplayer"))
+        if(SaveData.saveData.GetBool("multiplayer"))
         {
             // In multiplayer the parent object's name picks the save key; any name other than
             // HorsesNew1 to 3 gets player 4's name.

@@ -88,9 +88,8 @@ public class HorseControl : MonoBehaviour
         }
         else if (type == "2_3")
         {
-            // This branch sets SlowMo.stamina rather than staminaTime, unlike the others.
             maxspeed = 33.5f;
-            SlowMo.stamina = 2;
+            SlowMo.staminaTime = 2;
         }
         else if (type == "1_1")
         {

@@ -203,7 +203,7 @@ public class HorseControlFreeRider : MonoBehaviour {
 				else
 					audioSource.pitch = 0.7f;
 				
-				audioSource.volume = PlayerPrefs.GetFloat("sfx")*0.8f;
+				audioSource.volume = SaveData.saveData.GetFloat("sfx")*0.8f;
 				if(!audioTrigger)
 				{audioSource.Play();
 					audioTrigger=true;

@@ -169,7 +169,7 @@ public class HorseControlNetwork : NetworkBehaviour
 				if (audioSource.pitch > 0.6f)
 					audioSource.pitch = horse.velocity.magnitude * 0.06f; 
 				
-				audioSource.volume = PlayerPrefs.GetFloat("sfx");
+				audioSource.volume = SaveData.saveData.GetFloat("sfx");
 				audioSource.Play();
 				audioTrigger=!audioTrigger;
 			   
@@ -180,7 +180,7 @@ public class HorseControlNetwork : NetworkBehaviour
                 {
 					audioSource.Stop();
                     audioSource.clip = audioClip[1];
-					audioSource.volume = PlayerPrefs.GetFloat("sfx");
+					audioSource.volume = SaveData.saveData.GetFloat("sfx");
 					if(horse.velocity.magnitude<18)
 					   audioSource.pitch=0.95f;
 					else 
@@ -416,7 +416,7 @@ public class HorseControlNetwork : NetworkBehaviour
 		hud.SetActive (false);
 		Time.timeScale = 1f;
 		
-		if(RankInfo.count>9 || PlayerPrefs.GetInt("level") == 1){
+		if(RankInfo.count>9 || SaveData.saveData.GetInt("level") == 1){
 			Invoke("fun",3);
 		}else{
 			Invoke("Cam2Move", 0.5f);

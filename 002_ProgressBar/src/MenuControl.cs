@@ -2,13 +2,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
-using UnityStandardAssets.ImageEffects;
-using UnityEngine.Analytics;
 using SmartLocalization;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.Purchasing;
-using UnityEngine.Purchasing.Security;
 using System;
 
 public class MenuControl : MonoBehaviour
@@ -332,6 +329,21 @@ public class MenuControl : MonoBehaviour
         selectedObject = GameObject.Find("2player");
         EventSystem.current.SetSelectedGameObject(selectedObject);
 
+    }
+    /// <summary>
+    /// The 2, 3 and 4 player buttons: stores the player count as "screens" and opens the season
+    /// panel as Start does when returning to multiplayer.
+    /// </summary>
+    public void PlayersFun(int players)
+    {
+        SaveData.saveData.SetBool("multiplayer", true);
+        SaveData.saveData.SetInt("screens", players);
+        multiplayerPanel.SetActive(false);
+        season.SetActive(true);
+        seasonsBtn[0].interactable = false;
+        seasonsBtn[1].interactable = false;
+        selectedObject = GameObject.Find("StraightS1");
+        EventSystem.current.SetSelectedGameObject(selectedObject);
     }
     public void SettingsFun()
     {

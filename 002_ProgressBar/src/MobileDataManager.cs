@@ -24,6 +24,8 @@ public class MobileDataManager : MonoBehaviour
 	{
 		fileName = Application.persistentDataPath + "/Save.bin";
 		DontDestroyOnLoad (this.gameObject);
+		lm = LanguageManager.Instance;
+		deviceCulture = lm.GetDeviceCultureIfSupported ();
 		LoadGame ();
 	}
 	

@@ -5,8 +5,8 @@
 	using UnityEngine.UI;
 
 	/// <summary>
-	/// Forest pause menu; unlike the other menus it keeps volumes in PlayerPrefs, while saving
-	/// still goes through MobileDataManager.
+	/// Forest pause menu; like the other menus it keeps volumes in SaveData, saved through
+	/// MobileDataManager.
 	/// </summary>
 	public class PauseMenuForest : MonoBehaviour {
 
@@ -27,15 +27,15 @@
 			GoogleMobileAd.LoadInterstitialAd ();
 		}
 		// Forest music plays at 40% of the stored value.
-		a [0].volume = PlayerPrefs.GetFloat ("music")*0.4f;
+		a [0].volume = SaveData.saveData.GetFloat ("music")*0.4f;
 		a [1] = GameObject.FindWithTag ("player").GetComponent<AudioSource> ();
 		for (int i = 1; i < a.Length; i++) {
-			a [i].volume = PlayerPrefs.GetFloat ("sfx");
+			a [i].volume = SaveData.saveData.GetFloat ("sfx");
 		}
 		// With a[1] the horse here, this leaves it at 70% of the effects volume.
 		a [1].volume *= 0.7f;
-		sliderObj [0].value = PlayerPrefs.GetFloat ("music");
-			sliderObj [1].value = PlayerPrefs.GetFloat ("sfx");
+		sliderObj [0].value = SaveData.saveData.GetFloat ("music");
+			sliderObj [1].value = SaveData.saveData.GetFloat ("sfx");
 
 			StartCoroutine ("PlayerAudio");
 			msm = FindObjectOfType<MobileDataManager> ();
@@ -193,9 +193,7 @@
 		public void MusicSlider(Slider value){
 			
 			a [0].volume = value.value*0.4f;
-			PlayerPrefs.SetFloat ("music", value.value);
-			// PlayerPrefs.Save writes the value to disk at once rather than waiting for quit.
-			PlayerPrefs.Save ();
+			SaveData.saveData.SetFloat ("music", value.value);
 		}
 
 		public void SFXSlider(Slider value){
@@ -204,8 +202,7 @@
 			}
 			// The horse gets 60% of the effects value, e.g. 0.5 gives 0.3.
 			a[1].volume = value.value*0.6f;
-			PlayerPrefs.SetFloat ("sfx", value.value);
-			PlayerPrefs.Save ();
+			SaveData.saveData.SetFloat ("sfx", value.value);
 		}
 
 		public void DeselectSlider(){

@@ -154,7 +154,7 @@ public class RankInfo : MonoBehaviour {
                     // Player horse gets finish time 1000 when "dead", so it sorts below every real
                     // finisher. The check at the end treats any ftime of 1000 or more as not
                     // finished.
-                    if (i == 6 && PlayerPrefs.GetInt ("dead") == 1) {
+                    if (i == 6 && SaveData.saveData.GetBool ("dead")) {
                         _info.ftime = 1000;
                     } else {
                         _info.ftime = _wps.finishtime;

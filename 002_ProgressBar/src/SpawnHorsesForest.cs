@@ -138,7 +138,7 @@ public class SpawnHorsesForest : MonoBehaviour {
 		while (trigger) {
 			i -= 5;
 			lights [0].color = new Color32 (0, 255, 0,(byte)i);
-			lights [1].color = new Color32 (255, 0, 0,(byte)i);
+			lights [1].color = new Color32 (255, 255, 0,(byte)i);
 			lights [2].color = new Color32 (255, 0, 0,(byte)i);
 			if (i <= 5) 
             {
