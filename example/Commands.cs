@@ -35,7 +35,12 @@ namespace Example
                 case "pad": Pad(int.Parse(w[1]), w[2], Host.frameTime); break;
                 case "padhold": Pad(int.Parse(w[1]), w[2], Number(w[3])); break;
                 case "call": Call(w[1], w.Skip(2).ToArray()); break;
-                case "set": Set(w[1], string.Join(" ", w.Skip(2))); break;
+                case "set":
+                    // A name may hold spaces ("music slider"): the fewest leading words that name an active object.
+                    int named = 2;
+                    while (named < w.Length - 1 && GameObject.Find(string.Join(" ", w.Skip(1).Take(named - 1))) == null) named++;
+                    Set(string.Join(" ", w.Skip(1).Take(named - 1)), string.Join(" ", w.Skip(named)));
+                    break;
                 case "show": Console.Write(Show()); break;
                 case "quit": Host.Quit(); return false;
                 default: Console.WriteLine("unknown command: " + w[0]); break;

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -13,13 +16,23 @@ namespace Tests
     {
         public static readonly string SaveFolder = Path.Combine(Path.GetTempPath(), "horse-tests-" + Environment.ProcessId);
 
+        static Dictionary<FieldInfo, object> initial;
+
         public static void Fresh(bool keepSave = false)
         {
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", SaveFolder);
             if (!keepSave && Directory.Exists(SaveFolder)) Directory.Delete(SaveFolder, true);
             Host.Clear();
             PlayerPrefs.DeleteAll();
+            // A new process starts the game's statics at their initial values and in the start-up language.
+            if (initial == null)
+                initial = typeof(SaveData).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+                    .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                    .Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => f.GetValue(null));
+            foreach (KeyValuePair<FieldInfo, object> f in initial)
+                f.Key.SetValue(null, f.Value is Array ? Array.CreateInstance(f.Key.FieldType.GetElementType(), ((Array)f.Value).Length) : f.Value);
             SaveData.saveData = new SaveData();
+            SmartLocalization.LanguageManager.Instance.ChangeLanguage("en");
             Scenes.Register();
         }
 

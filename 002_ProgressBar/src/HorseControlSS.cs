@@ -16,7 +16,7 @@ public class HorseControlSS : MonoBehaviour {
 
     /// <summary>
     /// Static, so every horse instance shares it; each horse overwrites it with its own s1..s4 when
-    /// the race starts, so the last writer wins for any code that reads it later.
+    /// the race starts, so boost takes its own copy as it begins.
     /// </summary>
     public static float startSpeed = 0;
     public float maxspeed = 50f, accel = 5f, deaccel = 1f;
@@ -822,18 +822,18 @@ public class HorseControlSS : MonoBehaviour {
     }
 
     /// <summary>
-    /// Holds the horse at startSpeed, re-applied every 0.3 s. Input is enabled at the 4th tick (i
-    /// == 2) and the hold ends at the 12th (i == 6).
+    /// Holds the horse at its own startSpeed (copied at once), re-applied every 0.3 s. Input is
+    /// enabled at the 4th tick (i == 2) and the hold ends at the 12th (i == 6).
     /// </summary>
     IEnumerator boost()
     {
         a.Play();
-        float i = 0;
+        float i = 0, speed = startSpeed;
         while(true)
         {
             i = i + 0.5f;
             currentspeed = horse.velocity.magnitude;
-            horse.velocity = transform.forward * startSpeed;
+            horse.velocity = transform.forward * speed;
             // i moves in steps of 0.5, which floats represent exactly, so these equality checks
             // are reliable.
             if (i == 2)

@@ -346,8 +346,8 @@ public class HorseRank : MonoBehaviour {
 
         }
 
-        // A finish-line hit can repeat. Each repeat increments RankInfo.count again.
-        if (col.tag == "finishline")
+        // Counted once: a horse that has finished (a replay rewinds it behind the line) is not counted again.
+        if (col.tag == "finishline" && !stopTimer)
         {
             // Stopping the coroutine by name works only because it was started by the same string.
             StopCoroutine("CheckWrongSide");

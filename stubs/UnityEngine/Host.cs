@@ -39,6 +39,7 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToList()) Remove(go);
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear();
             Time.timeScale = 1;
+            Time.fixedDeltaTime = 0.02f;
         }
 
         /// <summary>Runs a scene's set-up now; objects not kept by DontDestroyOnLoad go first.</summary>

@@ -1,5 +1,5 @@
 // Stand-in for Unity's physics and navigation (UnityEngine), kept plain: a non-kinematic Rigidbody's
-// velocity moves it each fixed step (no gravity); overlapping box colliders (world-space boxes,
+// velocity moves it each fixed step (no gravity, drag slows it); overlapping box colliders (world-space boxes,
 // rotation ignored) raise the trigger and collision messages; Raycast hits box colliders; a
 // NavMeshAgent heads straight for its destination.
 using System;
@@ -89,18 +89,20 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             foreach (Rigidbody rb in Host.Live().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Rigidbody>()).ToList())
-                if (!rb.isKinematic) rb.transform.position += rb.velocity * dt;
+                if (!rb.isKinematic)
+                {
+                    // Drag slows a body as the engine does: by drag * dt of its speed each step.
+                    if (rb.drag > 0) rb.velocity *= Math.Max(0, 1 - rb.drag * dt);
+                    rb.transform.position += rb.velocity * dt;
+                }
             List<Collider> all = Active();
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
-            foreach (Collider a in all.Where(c => c.attachedRigidbody != null))
-            {
-                Bounds ab = a.WorldBounds();
-                foreach (Collider b in all)
-                {
-                    if (b == a || (b.attachedRigidbody != null && all.IndexOf(b) < all.IndexOf(a)) || b.attachedRigidbody == a.attachedRigidbody) continue;
-                    if (ab.Intersects(b.WorldBounds())) now.Add((a, b));
-                }
-            }
+            Rigidbody[] bodies = all.Select(c => c.attachedRigidbody).ToArray();
+            Bounds[] boxes = all.Select(c => c.WorldBounds()).ToArray();
+            for (int i = 0; i < all.Count; i++)
+                for (int j = i + 1; j < all.Count; j++)
+                    if ((bodies[i] != null || bodies[j] != null) && !ReferenceEquals(bodies[i], bodies[j]) && boxes[i].Intersects(boxes[j]))
+                        now.Add((all[i], all[j]));
             foreach ((Collider, Collider) p in now) Notify(p, touching.Contains(p) ? "Stay" : "Enter");
             foreach ((Collider, Collider) p in touching.Where(p => !now.Contains(p)).ToList())
                 if (p.Item1 && p.Item2) Notify(p, "Exit");
