@@ -45,7 +45,9 @@ namespace Example
                 case "quit": Host.Quit(); return false;
                 default: Console.WriteLine("unknown command: " + w[0]); break;
             }
-            return true;
+            if (!Application.quitRequested) return true;
+            Host.Quit();
+            return false;
         }
 
         static float Number(string s) { return float.Parse(s, Plain); }

@@ -56,7 +56,6 @@ namespace Tests
         public void BackFromARaceOpensItsSeasonAndEscapeLeads()
         {
             Play.Fresh();
-            Application.quitRequested = false;
             Play.Commands("load menu3d", "wait 0.1");
             Assert.Equal("new game", Selected());
             Play.Commands("call MenuControl.NextInfo", "call MenuControl.SelectHorse");

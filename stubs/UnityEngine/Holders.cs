@@ -29,6 +29,7 @@ namespace UnityEngine
                 return path;
             }
         }
+        /// <summary>Set by Quit; the host then ends the program as the engine would.</summary>
         public static bool quitRequested;
         public static void Quit() { quitRequested = true; Debug.Log("Application.Quit"); }
     }
@@ -46,7 +47,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { values[key] = value; }
         public static void SetFloat(string key, float value) { values[key] = value; }
         public static void SetString(string key, string value) { values[key] = value; }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void DeleteAll() { values.Clear(); }
         public static void Save() { }
     }
@@ -58,10 +58,7 @@ namespace UnityEngine
         public bool playing = true;
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
-        public void SetInteger(string name, int value) { parameters[name] = value; }
         public void SetTrigger(string name) { parameters[name] = true; }
-        public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && v is bool && (bool)v; }
-        public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) && v is float ? (float)v : 0; }
         public string state;
         public void Play(string stateName) { state = stateName; playing = true; }
         public void Stop() { playing = false; }
@@ -104,12 +101,10 @@ namespace UnityEngine
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
         public void Pause() { isPlaying = false; }
-        public void PlayOneShot(AudioClip c) { }
     }
 
     public class AudioListener : Behaviour { }
 
-    public class Texture : Object { }
     public class Sprite : Object { }
     public class Shader : Object
     {
@@ -120,7 +115,6 @@ namespace UnityEngine
     {
         public Color color = Color.white;
         public Shader shader;
-        public Texture mainTexture;
         public Material() { }
         public Material(Shader shader) { this.shader = shader; }
     }
@@ -131,7 +125,6 @@ namespace UnityEngine
         public Rendering.ShadowCastingMode shadowCastingMode = Rendering.ShadowCastingMode.On;
         public Material material;
         public Material sharedMaterial { get { return material; } set { material = value; } }
-        public Material[] materials = new Material[0];
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }
@@ -141,9 +134,7 @@ namespace UnityEngine
         public Vector3[] vertices = new Vector3[0];
         public int[] triangles = new int[0];
         public Vector2[] uv = new Vector2[0];
-        public Vector3[] normals = new Vector3[0];
-        public void RecalculateNormals() { normals = new Vector3[vertices.Length]; }
-        public void RecalculateBounds() { }
+        public void RecalculateNormals() { }
     }
     public class MeshFilter : Component
     {
@@ -154,12 +145,9 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public Rect rect = new Rect(0, 0, 1, 1);
-        public float fieldOfView = 60;
-        public float depth;
         public static Camera main { get { GameObject go = GameObject.FindWithTag("MainCamera"); return go == null ? null : go.GetComponent<Camera>(); } }
     }
 
-    public enum LightType { Spot, Directional, Point }
     public enum LightShadows { None, Hard, Soft }
     public class Light : Behaviour
     {
@@ -172,22 +160,17 @@ namespace UnityEngine
     {
         public static float ambientIntensity = 1;
         public static Material skybox;
-        public static bool fog;
-        public static Color fogColor;
-        public static Color ambientLight;
     }
 
     public static class QualitySettings
     {
         public static int level;
         public static void SetQualityLevel(int index) { level = index; }
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
     }
 
     public static class Screen
     {
         public static int sleepTimeout;
-        public static int width = 1280, height = 720;
     }
     public static class SleepTimeout { public const int NeverSleep = -1; }
 
@@ -211,7 +194,6 @@ namespace UnityEngine
     }
 
     public class SerializeField : Attribute { }
-    public class HideInInspector : Attribute { }
     public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
 }
 

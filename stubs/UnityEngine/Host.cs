@@ -40,6 +40,7 @@ namespace UnityEngine
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear();
             Time.timeScale = 1;
             Time.fixedDeltaTime = 0.02f;
+            Application.quitRequested = false;
         }
 
         /// <summary>Runs a scene's set-up now; objects not kept by DontDestroyOnLoad go first.</summary>

@@ -8,25 +8,13 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Impulse, VelocityChange, Acceleration }
-
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public Vector3 angularVelocity;
         public bool isKinematic;
-        public bool useGravity = true;
-        public float mass = 1;
         public float drag;
 
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            bool impulse = mode == ForceMode.Impulse || mode == ForceMode.VelocityChange;
-            bool massless = mode == ForceMode.Acceleration || mode == ForceMode.VelocityChange;
-            velocity += force * (impulse ? 1 : Time.fixedDeltaTime) / (massless ? 1 : mass);
-        }
-        public void AddRelativeForce(Vector3 force) { AddForce(transform.TransformDirection(force)); }
+        public void AddRelativeForce(Vector3 force) { velocity += transform.TransformDirection(force) * Time.fixedDeltaTime; }
     }
 
     public class Collider : Component
@@ -66,13 +54,11 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
-        public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
         public float distance { get; internal set; }
         public Transform transform { get { return collider.transform; } }
     }
@@ -150,7 +136,7 @@ namespace UnityEngine
                 if (hit && near <= best && (hitInfo.collider == null || near < best))
                 {
                     best = near;
-                    hitInfo = new RaycastHit { collider = c, distance = near, point = origin + d * near };
+                    hitInfo = new RaycastHit { collider = c, distance = near };
                 }
             }
             return hitInfo.collider != null;
@@ -171,7 +157,6 @@ namespace UnityEngine
             get { return remainingDistance < 1e-3f ? Vector3.zero : (destination - transform.position).normalized * speed; }
         }
         public float remainingDistance { get { return Vector3.Distance(transform.position, destination); } }
-        public void SetDestination(Vector3 target) { destination = target; }
 
         // A body's velocity moves it where it has one; the agent moves the others itself.
         internal static void StepAll(IEnumerable<GameObject> objects)

@@ -47,7 +47,6 @@ namespace UnityEngine.EventSystems
     {
         static EventSystem last;
         public static EventSystem current { get { return last; } set { last = value; } }
-        public GameObject firstSelectedGameObject;
         public GameObject currentSelectedGameObject { get; private set; }
         public EventSystem() { last = this; }
         public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
@@ -77,7 +76,6 @@ namespace UnityEngine.UI
     public class Selectable : Behaviour
     {
         public bool interactable = true;
-        public void Select() { if (EventSystems.EventSystem.current != null) EventSystems.EventSystem.current.SetSelectedGameObject(gameObject); }
     }
 
     public class Button : Selectable
