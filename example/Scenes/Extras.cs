@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using Parabox.InteractivePrimitives;
 using UnityEngine;
 
@@ -69,7 +68,10 @@ namespace Example
             log.start = Obj("start").transform;
             log.end = Obj("end").transform;
             log.end.position = new Vector3(0, 0, 400);
-            SceneViewGizmos();
+            // The editor's scene view draws the gizmos on opening the scene.
+            int drawn = Gizmos.drawn;
+            gizmo.SendMessage("OnDrawGizmos");
+            Debug.Log("Scene view: " + (Gizmos.drawn - drawn) + " gizmos drawn");
         }
 
         // A lane of waypoints at x, 100 apart along z.
@@ -78,26 +80,6 @@ namespace Example
             Transform[] route = Many<Transform>(name, count, parent);
             for (int i = 0; i < count; i++) route[i].position = new Vector3(x, 0, 100 * i);
             return route;
-        }
-
-        // What the editor's scene view does on opening the scene: calls OnDrawGizmos of every script having one.
-        static void SceneViewGizmos()
-        {
-            int before = Gizmos.drawn;
-            foreach (MonoBehaviour b in All<MonoBehaviour>())
-            {
-                MethodInfo m = b.GetType().GetMethod("OnDrawGizmos", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (m == null) continue;
-                try
-                {
-                    m.Invoke(b, null);
-                }
-                catch (TargetInvocationException e)
-                {
-                    Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message + " (" + b.GetType().Name + ".OnDrawGizmos)");
-                }
-            }
-            Debug.Log("Scene view: " + (Gizmos.drawn - before) + " gizmos drawn");
         }
     }
 }
