@@ -41,8 +41,7 @@ public class HorseControlNetwork : NetworkBehaviour
 		// constantSpeed keeps the base top speed. Stamina tiers and whip boosts change maxspeed
 		// relative to it.
 		constantSpeed = maxspeed;
-		PlayerPrefs.SetInt("dead",0);
-		PlayerPrefs.Save();
+		SaveData.saveData.SetBool("dead",false);
     }
 	
 	void Start ()
@@ -241,8 +240,7 @@ public class HorseControlNetwork : NetworkBehaviour
 					yield return new WaitForSeconds(0.3f);
 					expression.sprite=emoji[12];
 					yield return new WaitForSeconds(0.3f);
-					PlayerPrefs.SetInt("dead",1);
-					PlayerPrefs.Save();
+					SaveData.saveData.SetBool("dead",true);
 					StopCoroutine("DisableBeat");
 					dead=true;
 					Time.timeScale=0.5f;
