@@ -13,18 +13,18 @@ namespace SmartLocalization
         // Localization.cs's language buttons index the supported list in this order.
         static readonly SmartCultureInfo[] Known =
         {
-            new SmartCultureInfo("ar", "Arabic", "العربية"),
-            new SmartCultureInfo("zh-CHS", "Chinese (Simplified)", "简体中文"),
-            new SmartCultureInfo("de", "German", "Deutsch"),
-            new SmartCultureInfo("en", "English", "English"),
-            new SmartCultureInfo("es", "Spanish", "Español"),
-            new SmartCultureInfo("fr", "French", "Français"),
-            new SmartCultureInfo("it", "Italian", "Italiano"),
-            new SmartCultureInfo("ja", "Japanese", "日本語"),
-            new SmartCultureInfo("ko", "Korean", "한국어"),
-            new SmartCultureInfo("nl", "Dutch", "Nederlands"),
-            new SmartCultureInfo("pt", "Portuguese", "Português"),
-            new SmartCultureInfo("ru", "Russian", "Русский"),
+            new SmartCultureInfo("ar", "العربية"),
+            new SmartCultureInfo("zh-CHS", "简体中文"),
+            new SmartCultureInfo("de", "Deutsch"),
+            new SmartCultureInfo("en", "English"),
+            new SmartCultureInfo("es", "Español"),
+            new SmartCultureInfo("fr", "Français"),
+            new SmartCultureInfo("it", "Italiano"),
+            new SmartCultureInfo("ja", "日本語"),
+            new SmartCultureInfo("ko", "한국어"),
+            new SmartCultureInfo("nl", "Nederlands"),
+            new SmartCultureInfo("pt", "Português"),
+            new SmartCultureInfo("ru", "Русский"),
         };
 
         static LanguageManager instance;
