@@ -36,6 +36,14 @@ namespace Tests
             Scenes.Register();
         }
 
+        /// <summary>Writes SaveData to Save.bin, as an earlier run would have, then starts a new run over it.</summary>
+        public static void FreshOverSave()
+        {
+            Directory.CreateDirectory(SaveFolder);
+            File.WriteAllText(Path.Combine(SaveFolder, "Save.bin"), MobileDataManager.Serialize(typeof(SaveData), SaveData.saveData));
+            Fresh(keepSave: true);
+        }
+
         /// <summary>Runs example commands, one a line.</summary>
         public static void Commands(params string[] lines)
         {

@@ -55,6 +55,24 @@ namespace Tests
             Assert.Equal("*", Text("horsename0"));
         }
 
+        // Issue 12: a race loaded by name over a save of another race plays the race its name gives,
+        // keeping the rest of the save.
+        [Fact]
+        public void ARaceLoadedByNameOverASaveOfAnotherPlaysItsOwnAndKeepsTheNames()
+        {
+            Play.Fresh();
+            SaveData.saveData.SetInt("level", 1);
+            SaveData.saveData.SetString("racetype", "timetrial");
+            SaveData.saveData.SetString("jockeyname", "Ann");
+            Play.FreshOverSave();
+            Race("13desert_normal_rain", "wait 25");
+
+            Assert.Equal(3, SaveData.saveData.GetInt("level"));
+            Assert.Equal("normal", SaveData.saveData.GetString("racetype"));
+            Assert.True(Named("gameoverBoard").activeSelf);
+            Assert.Equal("Ann*", Text("jockey0"));
+        }
+
         [Fact]
         public void TimeTrialShowsThePlayersTimeAmongTheNineRivalTimesAndThePlace()
         {

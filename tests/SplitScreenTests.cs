@@ -86,13 +86,13 @@ namespace Tests
 
         // The meters of the start give each rider a start speed; every horse writes its own into the
         // shared HorseControlSS.startSpeed as the race begins, and the boost must keep each horse at
-        // its own (not the last writer's) speed.
+        // its own (not the last writer's) speed. Loaded by name over a save that holds no player count
+        // (issue 12), the race plays as two players, each with their own stamina.
         [Fact]
         public void EachHorseKeepsTheStartSpeedOfItsOwnMeter()
         {
             Play.Fresh();
-            SaveData.saveData.SetBool("multiplayer", true);
-            SaveData.saveData.SetInt("screens", 2);
+            Play.FreshOverSave();
             Host.LoadScene("m12city_straight_day");
             // Player 1 closes the help and stops the meter at once, markers far apart; player 2 stops
             // when the markers meet.
@@ -103,6 +103,7 @@ namespace Tests
             Assert.True(HorseControlSS.s2 > HorseControlSS.s1 + 5, HorseControlSS.s1 + " " + HorseControlSS.s2);
             Assert.Equal(HorseControlSS.s1, Speed(1), 3);
             Assert.Equal(HorseControlSS.s2, Speed(2), 3);
+            Assert.InRange(SlowMoSS.stamina2, 100f, 199.9f);
         }
     }
 }

@@ -48,13 +48,13 @@ namespace Example
 
         static void Race(int season, int level, string place, string racetype, string light)
         {
+            FromMenu();
             // What the menu stores before it loads the scene, so that a scene loaded by name plays as that race.
             SaveData.saveData.SetInt("season", season);
             SaveData.saveData.SetInt("level", level);
             SaveData.saveData.SetString("racetype", racetype);
             bool trial = level == 1;
             int mode = racetype == "hurdles" ? 1 : racetype == "straight" ? 2 : 0;
-            FromMenu();
 
             // First, so that its Start puts the chosen coat on the player's horse before HorseControl reads it.
             CameraControl cams = Add<CameraControl>("CameraControl");

@@ -23,10 +23,11 @@ namespace Example
         }
 
         // The save keeper, made once and kept across scenes (the menu's; a scene loaded straight
-        // makes it as if it had come from the menu), and the scene's EventSystem.
+        // makes it as if it had come from the menu, so it loads the save at once, before the set-up
+        // stores its race), and the scene's EventSystem.
         static void FromMenu()
         {
-            if (UnityEngine.Object.FindObjectOfType<MobileDataManager>() == null) Add<MobileDataManager>("MobileDataManager");
+            if (UnityEngine.Object.FindObjectOfType<MobileDataManager>() == null) Host.StartNow(Add<MobileDataManager>("MobileDataManager"));
             Add<EventSystem>("EventSystem");
         }
 

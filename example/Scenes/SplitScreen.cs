@@ -26,6 +26,7 @@ namespace Example
 
         static void SplitScreen(int season, int level, string place, string racetype)
         {
+            FromMenu();
             // What the menu stores before it loads the scene; the player count is the one chosen in the
             // menu (MenuControl.PlayersFun), and a scene loaded straight plays as a two-player race.
             SaveData.saveData.SetInt("season", season);
@@ -39,7 +40,6 @@ namespace Example
             int mode = racetype == "hurdles" ? 1 : racetype == "straight" ? 2 : 0;
             // First, so that its Start switches the players' horses on before the others look them up.
             CameraControlSS cc = Add<CameraControlSS>("CameraControlSS");
-            FromMenu();
             Obj("hcam", null, "camera");
             RaceCourse track = RaceTrack(mode, RaceLength, place == "forest");
             GameObject canvas = Obj("Canvas");

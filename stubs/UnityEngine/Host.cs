@@ -80,12 +80,7 @@ namespace UnityEngine
             inFrame = true;
             Time.Advance(frameTime);
             foreach (Behaviour b in behaviours.ToList())
-                if (b.awoken && !b.started && b.isActiveAndEnabled)
-                {
-                    b.started = true;
-                    object routine = Call(b, "Start", null);
-                    if (routine is IEnumerator) StartCoroutine((MonoBehaviour)b, (IEnumerator)routine, null);
-                }
+                if (b.awoken && !b.started && b.isActiveAndEnabled) Begin(b);
             fixedClock += Time.deltaTime;
             for (int steps = 0; Time.fixedDeltaTime > 0 && fixedClock >= Time.fixedDeltaTime && steps < 50; steps++)
             {
@@ -113,6 +108,21 @@ namespace UnityEngine
                 pendingScene = null;
                 LoadScene(name);
             }
+        }
+
+        /// <summary>Sends Awake and Start now to a behaviour the host made, as if it came from an earlier scene.</summary>
+        public static void StartNow(Behaviour b)
+        {
+            awaiting.Remove(b);
+            if (!b.awoken) Awaken(b);
+            Begin(b);
+        }
+
+        static void Begin(Behaviour b)
+        {
+            b.started = true;
+            object routine = Call(b, "Start", null);
+            if (routine is IEnumerator) StartCoroutine((MonoBehaviour)b, (IEnumerator)routine, null);
         }
 
         /// <summary>Sends OnApplicationQuit to every live behaviour, as the engine does on quitting.</summary>
