@@ -108,6 +108,7 @@ public class AutoMove1 : MonoBehaviour
             {
                 if (SlowMo.stamina < whipValue + 5f && SlowMo.stamina > whipValue - 5 && whipCount < 3)
                 {
+                    whipCount += 1;
                     anim.SetBool("WhipBeat", true);
                     agent.speed = Random.Range(32.5f, 33.6f);
                     yield return new WaitForSeconds(2f);

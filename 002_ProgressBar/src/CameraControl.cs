@@ -112,7 +112,7 @@ public class CameraControl : MonoBehaviour {
     void Update() {
 
         /* camera switch */
-        if (Input.GetKeyDown(KeyCode.JoystickButton2) && (!HorseControl.showGameOver || !HorseControlForest.showGameOver || !HorseControlSS.showGameOver))
+        if (Input.GetKeyDown(KeyCode.JoystickButton2) && (!HorseControl.showGameOver && !HorseControlForest.showGameOver && !HorseControlSS.showGameOver))
         {
             {
                 i++;

@@ -184,19 +184,18 @@ public class CameraControlSS : MonoBehaviour {
                 }
                 else if(SaveData.saveData.GetInt("screens") == 4)
                 {
-                    // For the second camera set player 2 is top right and player 3 bottom left,
-                    // the reverse of the first set.
+                    // The second camera set takes the same quarters as the first.
                     if (i == 1)
                     {
                         cameras[(i * 2) - 1].GetComponentInChildren<Camera>().rect = new Rect(0, 0.5f, 0.5f, 0.5f);
                     }
                     else if (i == 2)
                     {
-                        cameras[(i * 2) - 1].GetComponentInChildren<Camera>().rect = new Rect(0.5f, 0.5f, 0.5f, 0.5f);
+                        cameras[(i * 2) - 1].GetComponentInChildren<Camera>().rect = new Rect(0f, 0f, 0.5f, 0.5f);
                     }
                     else if (i == 3)
                     {
-                        cameras[(i * 2) - 1].GetComponentInChildren<Camera>().rect = new Rect(0f, 0f, 0.5f, 0.5f);
+                        cameras[(i * 2) - 1].GetComponentInChildren<Camera>().rect = new Rect(0.5f, 0.5f, 0.5f, 0.5f);
                     }
                     else
                     {

@@ -22,7 +22,7 @@ public class DigeticUI : MonoBehaviour {
 	
     void fun()
     {
-        cam = GameObject.Find("MainCamera");
+        cam = GameObject.FindWithTag("MainCamera");
 
         child = GameObject.Find("nameui");
 

@@ -53,19 +53,19 @@ public class FreeRiderScore : MonoBehaviour
 	IEnumerator VolumeUp()
 	{
 		bgm.volume = 0;
+		bgm.Play ();
 		if(volume == 0)
 		{
 			bgm.volume = 0;
 		}else{
-			// Raises the volume in 0.1 steps every 0.1 s until it passes the target, then snaps to
-			// the exact setting.
+			// Raises the volume of the playing track in 0.1 steps every 0.1 s until it passes the
+			// target, then snaps to the exact setting.
 			while (bgm.volume <= volume) {
 				bgm.volume += 0.1f;
 				yield return new WaitForSeconds (0.1f);
 			}
 		}
 		bgm.volume = SaveData.saveData.GetFloat ("music") * 0.6f;
-		bgm.Play ();
 	}
 
 	IEnumerator LightUp()

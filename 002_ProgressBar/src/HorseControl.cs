@@ -52,9 +52,6 @@ public class HorseControl : MonoBehaviour
     {
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
         a = GetComponent<AudioSource>();
-        // constantSpeed keeps the inspector maxspeed, not the per-type value chosen below, so the
-        // stamina tiers and whip bursts in Update work from this base.
-        constantSpeed = maxspeed;
 
 		// Cleared on every start so a previous run's death flag never carries into this race.
 		SaveData.saveData.SetBool ("dead", false);
@@ -106,6 +103,9 @@ public class HorseControl : MonoBehaviour
             maxspeed = 34;
             SlowMo.staminaTime = 5;
         }
+        // constantSpeed keeps the per-type maxspeed chosen above, so the stamina tiers and whip
+        // bursts in Update work from this base.
+        constantSpeed = maxspeed;
 
         // Listeners are cleared first so that a restart never leaves GallopFun registered twice.
         gallopBtn.onClick.RemoveAllListeners();

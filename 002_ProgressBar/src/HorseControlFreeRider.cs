@@ -107,7 +107,7 @@ public class HorseControlFreeRider : MonoBehaviour {
 				
 			}
 			
-			if(Input.GetKeyUp("s") || InputManager.ActiveDevice.Action4.WasPressed)
+			if(Input.GetKeyUp("s") || InputManager.ActiveDevice.Action4.WasReleased)
                  {
 				currentspeed=0;
 				horse.velocity = transform.forward * currentspeed;

@@ -70,8 +70,8 @@ public class HorseControlNetwork : NetworkBehaviour
 				// every frame until one is found.
 				if(!cams[i].GetComponentInParent<HorseControlNetwork>().isLocalPlayer){
 					
-					cams[i].SetActive(false);
 					cams[i].GetComponentInParent<AudioListener>().enabled=false;
+					cams[i].SetActive(false);
 					camFlag=false;
 					break;
 				}
@@ -119,7 +119,7 @@ public class HorseControlNetwork : NetworkBehaviour
             if (currentspeed > 0 && showGameOver == false)
                 currentspeed -= Time.deltaTime * deaccel;
 			
-            if (Input.GetKeyDown(KeyCode.W) || InputManager.ActiveDevice.Action1.IsPressed)
+            if (Input.GetKeyDown(KeyCode.W) || InputManager.ActiveDevice.Action1.WasPressed)
             {
                 if (currentspeed <= maxspeed)
                     currentspeed += accel;

@@ -59,13 +59,12 @@ public class HorseControlSS : MonoBehaviour {
         a = GetComponent<AudioSource>();
         a.volume = SaveData.saveData.GetFloat("sfx");
         // Caches the prefab maxspeed before Start changes it; Start sets it again from the
-        // inspector value, not the per-horse value.
+        // per-horse value.
         constantSpeed = maxspeed;
     }
 
     void Start () {
         a = GetComponent<AudioSource>();
-        constantSpeed = maxspeed;
         SaveData.saveData.SetBool("dead", false);
         showGameOver = false;
         Time.timeScale = 1;
@@ -111,8 +110,8 @@ public class HorseControlSS : MonoBehaviour {
                 // unmatched material gets the fastest setting (34, 5).
                 if (horsematname == "2_1")
                 {
-                    // This maxspeed is only a starting value; FixedUpdate overwrites it each step
-                    // from constantSpeed according to stamina.
+                    // This maxspeed becomes constantSpeed at the end of Start; FixedUpdate sets
+                    // maxspeed each step from it according to stamina.
                     maxspeed = 32f;
                     SlowMoSS.staminaTime = 3;
                 }
@@ -257,6 +256,8 @@ public class HorseControlSS : MonoBehaviour {
                 } 
             }
         }
+        // The base the stamina bands in FixedUpdate work from: this horse's own top speed.
+        constantSpeed = maxspeed;
 
     }
 
@@ -354,7 +355,7 @@ public class HorseControlSS : MonoBehaviour {
                         }
                         if (Input.GetKeyUp(KeyCode.RightArrow) || Input.GetKeyUp(KeyCode.LeftArrow) || InputManager.Devices[0].LeftStick.WasReleased)
                         {
-                            anim.SetFloat("Axis", 0);
+                            anim.SetFloat("turn", 0);
                         }
                         // LeftBumper uses IsPressed, so holding the button jumps again as soon as
                         // the 1.5 s lockout ends.
@@ -448,7 +449,7 @@ public class HorseControlSS : MonoBehaviour {
                         }
                         if (InputManager.Devices[1].LeftStick.WasReleased)
                         {
-                            anim.SetFloat("Axis", 0);
+                            anim.SetFloat("turn", 0);
                         }
                         if (InputManager.Devices[1].LeftBumper.IsPressed)
                         {
@@ -535,7 +536,7 @@ public class HorseControlSS : MonoBehaviour {
                         }
                         if (InputManager.Devices[2].LeftStick.WasReleased)
                         {
-                            anim.SetFloat("Axis", 0);
+                            anim.SetFloat("turn", 0);
                         }
                         if (InputManager.Devices[2].LeftBumper.IsPressed)
                         {
@@ -555,9 +556,7 @@ public class HorseControlSS : MonoBehaviour {
                             }
                         }
 
-                        // Action3 here uses IsPressed, not WasPressed, so holding the button
-                        // toggles the camera on every physics step.
-                        if (InputManager.Devices[2].Action3.IsPressed)
+                        if (InputManager.Devices[2].Action3.WasPressed)
                         {
                             cam = !cam;
                             if (cam)
@@ -622,7 +621,7 @@ public class HorseControlSS : MonoBehaviour {
                         }
                         if (InputManager.Devices[3].LeftStick.WasReleased)
                         {
-                            anim.SetFloat("Axis", 0);
+                            anim.SetFloat("turn", 0);
                         }
                         if (InputManager.Devices[3].LeftBumper.IsPressed)
                         {
@@ -642,7 +641,7 @@ public class HorseControlSS : MonoBehaviour {
                             }
                         }
 
-                        if (InputManager.Devices[3].Action3.IsPressed)
+                        if (InputManager.Devices[3].Action3.WasPressed)
                         {
                             cam = !cam;
                             if (cam)
@@ -710,12 +709,12 @@ public class HorseControlSS : MonoBehaviour {
         else if(RankInfoSS.gameover && !gameOverPanel.activeInHierarchy)
         {
 
-            if (SpawnHorsesSS.myhorse1 && SpawnHorsesSS.myhorse2 && hn1 && !hn3)
+            if (SpawnHorsesSS.myhorse1 && SpawnHorsesSS.myhorse2 && hn1 && screens == 2)
             {
                 Cam2Move();
                 RankInfoSS.gameover = false;
             }
-            else if (SpawnHorsesSS.myhorse1 && SpawnHorsesSS.myhorse2 && SpawnHorsesSS.myhorse3 && hn3 && !hn4)
+            else if (SpawnHorsesSS.myhorse1 && SpawnHorsesSS.myhorse2 && SpawnHorsesSS.myhorse3 && hn3 && screens == 3)
             {
                 Cam2Move();
                 RankInfoSS.gameover = false;

@@ -167,15 +167,15 @@ public class HorseRankCopy : MonoBehaviour {
                 {
                     if (index < 10)
                     {
-                        totaldistance = (int)Mathf.Abs(end.position.z - waypointsNormal[10].position.z);
+                        totaldistance = (int)Mathf.Abs(end.position.z - waypointsHurdle[10].position.z);
                     }
                     for (int i = 10; i > index; i--)
                     {
-                        totaldistance += (int)Mathf.Abs(Vector3.Distance(waypointsNormal[i].position, waypointsNormal[i - 1].position));
+                        totaldistance += (int)Mathf.Abs(Vector3.Distance(waypointsHurdle[i].position, waypointsHurdle[i - 1].position));
                     }
                     if (index < 10)
                     {
-                        totaldistance += (int)Mathf.Abs(Vector3.Distance(waypointsNormal[index].position, start.position));
+                        totaldistance += (int)Mathf.Abs(Vector3.Distance(waypointsHurdle[index].position, start.position));
                     }
                     else
                     {
@@ -191,12 +191,15 @@ public class HorseRankCopy : MonoBehaviour {
     {
         if (col.gameObject.tag == "wp3")
         {
-            // Any trigger tagged wp3 moves index one step, back while going the wrong way and
-            // forward otherwise.
+            // Any trigger tagged wp3 moves index one step, back while going the wrong way (never
+            // below 0) and forward otherwise.
             if (wrongside)
             {
-                index--;
-                checkpoint--;
+                if (index > 0)
+                {
+                    index--;
+                    checkpoint--;
+                }
             }
             else
             {

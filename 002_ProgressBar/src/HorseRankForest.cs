@@ -68,8 +68,13 @@ public class HorseRankForest : MonoBehaviour {
         while (true)
         {
             Vector3 temp;
-            // From index 51 on, the facing check falls back to waypoint 0.
-            if (index < 51)
+            // The small course faces its own waypoints. On the big one, from index 51 on, the
+            // facing check falls back to waypoint 0.
+            if (gameModes[0].activeInHierarchy)
+            {
+                 temp = waypointsmall[index].forward;
+            }
+            else if (index < 51)
             {
                  temp = waypointbig[index].forward;
             }
@@ -185,9 +190,8 @@ public class HorseRankForest : MonoBehaviour {
             if (!wrongside)
             {
 
-                // Only mode 1 advances checkpoints, using names like "w5" for index 4. In mode 0,
-                // index stays at 0.
-                if (gameModes[1].activeInHierarchy)
+                // Both courses advance checkpoints, using names like "w5" for index 4.
+                if (gameModes[0].activeInHierarchy || gameModes[1].activeInHierarchy)
                 {
                     if (col.gameObject.name == "w" + (index+1) && normalcheck[index])
                     {
@@ -203,7 +207,7 @@ public class HorseRankForest : MonoBehaviour {
             {
                 if (index > 0)
                 {
-                    if (gameModes[1].activeInHierarchy)
+                    if (gameModes[0].activeInHierarchy || gameModes[1].activeInHierarchy)
                     {
                         if (col.gameObject.name == "w" + (index) && !normalcheck[index-1])
                         {

@@ -30,12 +30,12 @@ public class InputTextManager : MonoBehaviour
     void Update()
     {
         // Action2 on the active InControl device moves focus from either name field straight to
-        // "pnext"; this throws if nothing is selected.
-        if (InControl.InputManager.ActiveDevice.Action2.WasPressed && inputFieldHorse.gameObject.activeInHierarchy && EventSystem.current.currentSelectedGameObject.name == "InputFieldHorse")
+        // "pnext"; with nothing selected it does nothing.
+        if (InControl.InputManager.ActiveDevice.Action2.WasPressed && inputFieldHorse.gameObject.activeInHierarchy && EventSystem.current.currentSelectedGameObject != null && EventSystem.current.currentSelectedGameObject.name == "InputFieldHorse")
         {
             EventSystem.current.SetSelectedGameObject(GameObject.Find("pnext"));
         }
-        else if (InControl.InputManager.ActiveDevice.Action2.WasPressed && inputFieldPlayer.gameObject.activeInHierarchy && EventSystem.current.currentSelectedGameObject.name == "InputFieldJockey")
+        else if (InControl.InputManager.ActiveDevice.Action2.WasPressed && inputFieldPlayer.gameObject.activeInHierarchy && EventSystem.current.currentSelectedGameObject != null && EventSystem.current.currentSelectedGameObject.name == "InputFieldJockey")
         {
             EventSystem.current.SetSelectedGameObject(GameObject.Find("pnext"));
         }

@@ -1099,15 +1099,18 @@ public class MenuControl : MonoBehaviour
                     fence.SetActive(false);
                 }
                 horses[horse].SetActive(true);
-                // The else branch is reached only when horse is 0, so it applies to the last horse
-                // only when there is a single one.
+                // Next is on for every horse but the last, which browsing may have turned it off for.
                 if (horse > 0)
                 {
                     prevHorseBtn.interactable = true;
                 }
-                else if (horse == horses.Length - 1)
+                if (horse == horses.Length - 1)
                 {
                     nextHorseBtn.interactable = false;
+                }
+                else
+                {
+                    nextHorseBtn.interactable = true;
                 }
                 condition.text = string.Empty;
                 speed.text = string.Empty;

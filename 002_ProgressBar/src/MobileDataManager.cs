@@ -38,8 +38,8 @@ public class MobileDataManager : MonoBehaviour
 		// serialize the data
 		fsData data;
 
-		// Any serializer failure or warning throws here, so SaveGame's catch swallows it and
-		// nothing is written.
+		// Any serializer failure or warning throws here, so SaveGame's catch logs it and the
+		// file is not touched.
 		mSerializer.TrySerialize (type, value, out data).AssertSuccessWithoutWarnings ();
 
 		// emit the data via JSON
@@ -62,18 +62,20 @@ public class MobileDataManager : MonoBehaviour
 	{
 		try {
 			
-			// FileMode.Create truncates an existing save before the new state is written.
-			FileStream file = new FileStream (fileName, FileMode.Create, FileAccess.Write);
 			string state =
 					Serialize (SaveData.saveData.GetType (), SaveData.saveData);
 			// ASCII encoding turns any non-ASCII character in the JSON into '?', and LoadGame
 			// reads it back the same way.
 			byte[] data = Encoding.ASCII.GetBytes (state);
-			for (int i = 0; i < data.Length; i++)
-				file.WriteByte (data [i]);
-			file.Close ();
+			// FileMode.Create truncates an existing save, so the file is opened only once the new
+			// state is ready, and closed even when a write fails.
+			using (FileStream file = new FileStream (fileName, FileMode.Create, FileAccess.Write)) {
+				for (int i = 0; i < data.Length; i++)
+					file.WriteByte (data [i]);
+			}
 			Debug.Log ("data saved");
-		} catch {
+		} catch (Exception e) {
+			Debug.LogError ("data not saved: " + e.Message);
 		}
 	}
 	public void LoadGame ()
@@ -103,11 +105,12 @@ public class MobileDataManager : MonoBehaviour
 					lm.ChangeLanguage (SaveData.saveData.GetString ("language", "en"));
 				}
 			}
-		} catch {
-			// Every failure lands here, not only a missing file; a read or parse error also
-			// overwrites the save with the current SaveData.
+		} catch (FileNotFoundException) {
 			Debug.Log ("File Not Found");
 			SaveGame ();
+		} catch (Exception e) {
+			// A save that can't be read or parsed is left as it is on disk.
+			Debug.LogError ("data not loaded: " + e.Message);
 		}
 	}
 	//Reset the save data, keeping the audio and language settings.

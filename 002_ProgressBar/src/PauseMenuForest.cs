@@ -54,9 +54,8 @@
 		IEnumerator PlayerAudio(){
 			yield return new WaitForSeconds (0.5f);
 			a [1] = GameObject.FindWithTag ("player").GetComponent<AudioSource> ();
-			// This multiplies whatever the new horse source already has, so the 70% factor
-			// compounds if it is the source found in Start.
-			a [1].volume *= 0.7f;
+			// Set from the effects volume, so the source found in Start is not scaled twice.
+			a [1].volume = SaveData.saveData.GetFloat ("sfx") * 0.7f;
 
 		}
 		public void Resume(){
@@ -64,9 +63,8 @@
 			hudpanel.SetActive (true);
 			pausepanel.SetActive (false);
 			pause = !pause;
-			// This loop starts at 0, so Resume restarts music as well, while the pause paths leave
-			// it alone.
-			for (int i = 0; i < a.Length; i++) {
+			// Index 0 is skipped so the music, which the pause leaves alone, is not restarted.
+			for (int i = 1; i < a.Length; i++) {
 			if(i != 4)
 				a[i].Play ();
 			}

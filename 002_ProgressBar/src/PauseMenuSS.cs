@@ -44,7 +44,7 @@
 		IEnumerator PlayerAudio(){
 			yield return new WaitForSeconds (0.5f);
 			a [1] = GameObject.FindWithTag ("horse1").GetComponent<AudioSource> ();
-			a [1].volume *= 0.7f;
+			a [1].volume = SaveData.saveData.GetFloat ("sfx") * 0.7f;
 
 		}
 		public void Resume(){

@@ -111,10 +111,13 @@ public class ScoreBoard : MonoBehaviour {
             }
         }
 
-        if (l && SaveData.saveData.GetBool("gamefinished")) {
+        if (l && !SaveData.saveData.GetBool("gamefinished")) {
             for (int j = 0; j < tempRank.Length; j++) {
                 tempRank[j] = SaveData.saveData.GetInt("CS" + (j + 1));
             }
+            // Best first, so the check below compares the player with the three best totals.
+            System.Array.Sort(tempRank);
+            System.Array.Reverse(tempRank);
             int D = SaveData.saveData.GetInt("CS7");
             if (D >= tempRank[0] || D >= tempRank[1] || D >= tempRank[2]) {
                 SaveData.saveData.SetBool("gamefinished", true);

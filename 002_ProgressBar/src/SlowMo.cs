@@ -365,7 +365,7 @@ public class SlowMo : MonoBehaviour {
 		Time.timeScale=0.5f;
 		hud.SetActive(false);
 		recPanel.SetActive(true);
-		GameObject mainCam=GameObject.FindWithTag("MainCamera");
+		mainCam=GameObject.FindWithTag("MainCamera");
 		if(mainCam==null)
 		{
 			mainCam=GameObject.FindWithTag("MyCam");
@@ -616,10 +616,15 @@ public class SlowMo : MonoBehaviour {
 
 	/// <summary>
 	/// Clears the flag and restarts by name, so a new trigger replaces a replay that is already
-	/// running instead of running beside it.
+	/// running instead of running beside it. A replay under way has the main camera off, so it is
+	/// turned back on for the new one to find.
 	/// </summary>
 	void CallSlow()
 	{
+		if(SlowMotion && mainCam!=null)
+		{
+			mainCam.SetActive(true);
+		}
 		SlowMotion=false;
 		StopCoroutine("Replay");
 		StartCoroutine("Replay");
@@ -653,6 +658,8 @@ public class SlowMo : MonoBehaviour {
 
 
     public  GameObject[] cams;
+	// The camera Replay turned off.
+	GameObject mainCam;
 
 
 	private List<PlayerInfo> list=new List<PlayerInfo>(100);

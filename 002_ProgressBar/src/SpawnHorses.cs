@@ -96,6 +96,7 @@ public class SpawnHorses : MonoBehaviour {
     IEnumerator VolumeUp()
     {
         bgm.volume = 0;
+        bgm.Play();
         if(volume == 0)
         {
             bgm.volume = 0;
@@ -109,7 +110,6 @@ public class SpawnHorses : MonoBehaviour {
             }
         }
 
-        bgm.Play();
         bgm.volume = SaveData.saveData.GetFloat("music") * 0.6f;
     }
 

@@ -47,9 +47,8 @@ public class SpawnHorsesForest : MonoBehaviour {
     {
         Cursor.visible = false;
         back = false;
-        // This starts as the sfx setting, so a muted sfx setting skips the music fade-in in
-        // VolumeUp.
-        volume = SaveData.saveData.GetFloat("sfx") * 0.6f;
+        // The music fade-in target; a muted music setting skips the fade-in in VolumeUp.
+        volume = SaveData.saveData.GetFloat("music") * 0.6f;
 
         flag = false;
         myhorse = false;
@@ -89,8 +88,7 @@ public class SpawnHorsesForest : MonoBehaviour {
         {
             while (bgm.volume <= volume)
             {
-                // The target is re-read from the music setting on every step, so only the first
-                // comparison uses the sfx-based value.
+                // The target is re-read from the music setting on every step.
                 volume = SaveData.saveData.GetFloat("music") * 0.6f;
                 bgm.volume += 0.1f;
                 yield return new WaitForSeconds(0.1f);
@@ -454,11 +452,12 @@ public class SpawnHorsesForest : MonoBehaviour {
             if (SaveData.saveData.GetBool("s" + 11 + "l" + i))
             {
                 trigger = true;
-                SaveData.saveData.SetBool("credits", false);
             }
             else
             {
+                // The season is not finished, so its credits have not been shown.
                 trigger = false;
+                SaveData.saveData.SetBool("credits", false);
                 break;
             }
         }

@@ -112,12 +112,13 @@ namespace UnityEngine
             found.AddRange(t.gameObject.components.OfType<T>());
             foreach (Transform child in t.children) Collect(child, includeInactive, found);
         }
+        // As in Unity, only components on active objects are found.
         public T GetComponentInParent<T>()
         {
             for (Transform t = transform; t != null; t = t.parent)
             {
                 T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
+                if (c != null && t.gameObject.activeInHierarchy) return c;
             }
             return default(T);
         }

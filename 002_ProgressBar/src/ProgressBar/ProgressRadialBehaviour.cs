@@ -83,7 +83,7 @@ namespace ProgressBar
                 if (TriggerOnComplete && isPaused && isDone)
                     OnComplete();
 
-                if (m_AttachedText.text == "Whip!")
+                if (m_AttachedText && m_AttachedText.text == "Whip!")
                 {
                     m_AttachedText.text = lm.GetTextValue("whip") + "!";
                 }
