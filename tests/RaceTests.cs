@@ -120,6 +120,7 @@ namespace Tests
         {
             Play.Fresh();
             SaveData.saveData.SetString("jockeyname", "Ann");
+            for (int level = 1; level <= 5; level++) SaveData.saveData.SetBool("s11l" + level, true);
             Race("12city_straight_day", "wait 25", "call SpawnHorses.next", "wait 1.5");
 
             Assert.True(Named("scoreBoard").activeSelf);
@@ -136,6 +137,15 @@ namespace Tests
             Assert.Equal(season.OrderByDescending(s => s), season);
             Play.Commands("key Space");
             Assert.Contains("\"SS17\":100", File.ReadAllText(Path.Combine(Play.SaveFolder, "Save.bin")));
+            // Season 11 done and the player's total among the three best: the game is finished.
+            Assert.True(SaveData.saveData.GetBool("gamefinished"));
+
+            // Three rivals other than jockeys 1-3 ahead on totals: not finished.
+            SaveData.saveData.SetBool("gamefinished", false);
+            foreach (int rival in new[] { 4, 5, 8 }) SaveData.saveData.SetInt("CS" + rival, 1000);
+            Race("12city_straight_day", "wait 25", "call SpawnHorses.next", "wait 1.5");
+            Assert.Equal("7", Text("number0"));
+            Assert.False(SaveData.saveData.GetBool("gamefinished"));
         }
 
         [Fact]
@@ -189,6 +199,24 @@ namespace Tests
             Assert.Equal("-", Text("margin9"));
         }
 
+        // A horse's type (its coat, here "2_3") sets its top speed (33.5, a gallop may pass it by one
+        // step) and its stamina time: galloping on from the inspector's 50 can't reach beyond.
+        [Fact]
+        public void TheHorsesTypeSetsItsTopSpeedAndStaminaTime()
+        {
+            Play.Fresh();
+            SaveData.saveData.SetInt("horse", 5);
+            Race("12city_straight_day", "wait 6");
+            float top = 0;
+            for (int i = 0; i < 40; i++)
+            {
+                Play.Commands("key UpArrow", "wait 0.05");
+                top = Math.Max(top, Player().GetComponent<Rigidbody>().velocity.magnitude);
+            }
+            Assert.InRange(top, 30, 33.5f + 5);
+            Assert.Equal(2, SlowMo.staminaTime);
+        }
+
         [Fact]
         public void AmbienceFollowsTheRace()
         {
@@ -212,6 +240,8 @@ namespace Tests
             GameObject player = Player();
             Assert.Equal(player.GetComponent<Rigidbody>().velocity.magnitude, player.GetComponentInChildren<EllipsoidParticleEmitter>().minEmission, 0);
             Assert.Equal("Ann", Named("name").GetComponent<TextMesh>().text);
+            // The name is sized for the main camera (tagged MainCamera), the camera rig.
+            Assert.Equal(120, Named("name").GetComponent<TextMesh>().fontSize);
             Vector3 map = Named("minimap").transform.position;
             Assert.Equal(new Vector3(player.transform.position.x, player.transform.position.y + 50, player.transform.position.z), map);
             Animation fan = Named("audience1").GetComponent<Animation>();

@@ -99,6 +99,15 @@ namespace Tests
             Assert.True(SaveData.saveData.GetBool("s11l5"));
             Assert.Equal(1, SaveData.saveData.GetInt("level"));
             Assert.Equal(1, SaveData.saveData.GetInt("winraces"));
+
+            // Ridden again after the credits, the finale goes back to the menu's seasons.
+            SaveData.saveData.SetBool("continue", true);
+            Season11(5, "final");
+            Play.Commands("load 115Finale", "wait 1", "call SpawnHorsesForest.StartTrigger", "wait 35",
+                "call SpawnHorsesForest.next", "wait 1.1", "key Return", "wait 3.1");
+            Assert.Equal("menu3d", SceneManager.GetActiveScene().name);
+            Assert.True(SaveData.saveData.GetBool("credits"));
+            Assert.NotNull(GameObject.Find("season"));
         }
 
         [Fact]

@@ -134,7 +134,7 @@ namespace Example
             // Cameras: the four views CameraControl cycles plus "MyCam" (slot 4), the chase camera with
             // LookatTarget, and the minimap camera that follows the player from above.
             cams.cameras = new GameObject[5];
-            string[] views = { "MainCamera", "CameraFar", "HandheldCamera", "birdview" };
+            string[] views = { "MultipurposeCameraRig", "CameraFar", "HandheldCamera", "birdview" };
             for (int i = 0; i < 4; i++) (cams.cameras[i] = Obj(views[i], null, i == 0 ? "MainCamera" : null)).AddComponent<Camera>();
             cams.cameras[2].AddComponent<LookatTarget>();
             Obj("MyCam", null, "MyCam").AddComponent<Camera>();
