@@ -9,8 +9,14 @@ namespace Tests
         public void NetworkRaceKeysMoveOnlyTheLocalHorseAndTheRemoteCameraGoesOff()
         {
             Play.Fresh();
-            Play.Commands("load NetworkRace", "wait 4", "tap W 10 2", "hold RightArrow 0.5");
+            Play.Commands("load NetworkRace", "wait 4");
             GameObject local = GameObject.Find("LocalHorse"), remote = GameObject.Find("RemoteHorse");
+            // Holding the pad's gallop button counts as one press: one step of speed, not top speed.
+            Rigidbody body = local.GetComponent<Rigidbody>();
+            float before = body.velocity.magnitude;
+            Play.Commands("padhold 1 Action1 1");
+            Assert.Equal(before + local.GetComponent<HorseControlNetwork>().accel, body.velocity.magnitude, 3);
+            Play.Commands("tap W 10 2", "hold RightArrow 0.5");
             Assert.True(local.transform.position.z > 20, "local horse at z " + local.transform.position.z);
             Assert.Equal(new Vector3(5, 0, 0), remote.transform.position);
             Assert.True(local.transform.rotation.eulerAngles.y > 10);

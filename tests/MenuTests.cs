@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Example;
@@ -49,6 +50,23 @@ namespace Tests
             Assert.Equal("continue", Selected());
             Assert.True(Find("continue").GetComponent<Button>().interactable);
             Assert.Equal(FileText("de", "continue"), Label("continuebtn label"));
+
+            // A save with no language takes the device's (German here) without a load error and keeps it.
+            SaveData.saveData.SetString("language", "");
+            Play.FreshOverSave();
+            CultureInfo device = CultureInfo.CurrentUICulture;
+            CultureInfo.CurrentUICulture = new CultureInfo("de-DE");
+            List<string> log;
+            try { log = Logged("load menu3d", "wait 0.1"); }
+            finally { CultureInfo.CurrentUICulture = device; }
+            Assert.DoesNotContain(log, l => l.StartsWith("Error"));
+            Assert.Equal("de", SaveData.saveData.GetString("language"));
+
+            // A save that can't be read is left as it is on disk.
+            File.WriteAllText(SavePath(), "not a save");
+            Play.Fresh(keepSave: true);
+            Play.Commands("load menu3d", "wait 0.1");
+            Assert.Equal("not a save", File.ReadAllText(SavePath()));
         }
 
         // Job 3: back from a race ("exit" left set) the menu opens that season; Escape steps back, then quits and saves.
@@ -93,7 +111,11 @@ namespace Tests
             Assert.True(Find("anykey").activeSelf);
             Play.Commands("key Space");
             Assert.Equal("InputFieldHorse", Selected());
-            Play.Commands("set InputFieldHorse Red Rum", "set InputFieldJockey Ann", "call MenuControl.NextInfo");
+            Play.Commands("set InputFieldHorse Red Rum", "set InputFieldJockey Ann");
+            // Nothing selected (a click on empty space): the pad's Action2 on the names screen throws nothing.
+            EventSystem.current.SetSelectedGameObject(null);
+            Assert.DoesNotContain(Logged("pad 1 Action2"), l => l.StartsWith("Error"));
+            Play.Commands("call MenuControl.NextInfo");
             Assert.Equal("Red Rum", SaveData.saveData.GetString("horsename"));
             Assert.Equal("Ann", SaveData.saveData.GetString("jockeyname"));
             Assert.Equal("hsnext", Selected());
@@ -128,6 +150,13 @@ namespace Tests
             Assert.Equal(3, SaveData.saveData.GetInt("jockey"));
             Assert.True(SaveData.saveData.GetBool("continue"));
             Assert.Equal("TimeTrialS1", Selected());
+
+            // Browsed to the last horse (Next off), left and entered again: Next is on again.
+            Play.Commands("call MenuControl.NextInfo");
+            Play.Commands(Enumerable.Repeat("call MenuControl.NextHorse", 35).ToArray());
+            Assert.False(Find("hsnext").GetComponent<Button>().interactable);
+            Play.Commands("key Escape", "call MenuControl.NextInfo");
+            Assert.True(Find("hsnext").GetComponent<Button>().interactable);
         }
 
         // Job 6: upgrade, all seasons and all horses each ask the store; unpaid, everything stays locked.
