@@ -84,6 +84,57 @@ namespace Tests
             Assert.DoesNotContain("00:00:00", times);
         }
 
+        // Four players, player 3 on a horse of the second set (choice 3, camera CameraRig3b):
+        // - each view is a quarter of its own, player 3's top right (find 2);
+        // - holding Action3 switches players 3 and 4 to their far camera once, not at every physics
+        //   step (find 27): 0.4 s is 20 steps, so toggling at each would end on the main camera;
+        // - galloping on, players 1-3 stay within their horse's top speed (32-34) plus one step of 5
+        //   (or the start meter's 36 at most), not the inspector's 50 (find 25);
+        // - player 4 turns back, and with the computer horses and players 1-3 home the results wait
+        //   for player 4 (finds 4 and 12: nine home makes RankInfoSS.count 10, enough for Cam2Move).
+        [Fact]
+        public void FourPlayersKeepTheirOwnViewsCamerasAndTopSpeedsAndTheResultsWaitForTheLast()
+        {
+            Play.Fresh();
+            SaveData.saveData.SetBool("multiplayer", true);
+            SaveData.saveData.SetInt("screens", 4);
+            SaveData.saveData.SetInt("horse2", 0);
+            SaveData.saveData.SetInt("horse3", 3);
+            Play.FreshOverSave();
+            Host.LoadScene("m12city_straight_day");
+            Play.Commands("wait 2", "key Space", "wait 6");
+            Rect topRight = new Rect(0.5f, 0.5f, 0.5f, 0.5f);
+            Assert.Equal(new Rect(0, 0.5f, 0.5f, 0.5f), View(1));
+            Assert.Equal(new Rect(0, 0, 0.5f, 0.5f), View(2));
+            Assert.Null(GameObject.Find("CameraRig3"));
+            Assert.Equal(topRight, GameObject.Find("CameraRig3b").GetComponentInChildren<Camera>().rect);
+            Assert.Equal(new Rect(0.5f, 0, 0.5f, 0.5f), View(4));
+
+            // A press counts in a frame with a physics step: hold again if the first fell between two.
+            foreach (string rig in new[] { "3b", "4" })
+            {
+                for (int tries = 0; tries < 3 && GameObject.Find("CameraFar" + rig) == null; tries++)
+                    Play.Commands("padhold " + rig[0] + " Action3 0.4");
+                Assert.Null(GameObject.Find("CameraRig" + rig));
+            }
+            Assert.Equal(topRight, GameObject.Find("CameraFar3b").GetComponentInChildren<Camera>().rect);
+
+            Play.Commands("padhold 4 LeftStickLeft 4.5");
+            float top = 0;
+            for (int i = 0; i < 20; i++)
+            {
+                Play.Commands("key UpArrow", "pad 2 Action1", "pad 3 Action1", "wait 0.2");
+                top = Math.Max(top, new[] { 1, 2, 3 }.Max(Speed));
+            }
+            Assert.InRange(top, 30f, 34f + 5f);
+
+            for (int i = 0; i < 60 && RankInfoSS.count < 10; i++) Play.Commands("wait 1");
+            Play.Commands("wait 6");
+            Assert.Equal(10, RankInfoSS.count);
+            Assert.True(SpawnHorsesSS.myhorse1 && SpawnHorsesSS.myhorse2 && SpawnHorsesSS.myhorse3 && !SpawnHorsesSS.myhorse4);
+            Assert.Null(GameObject.Find("gameoverBoard"));
+        }
+
         // The meters of the start give each rider a start speed; every horse writes its own into the
         // shared HorseControlSS.startSpeed as the race begins, and the boost must keep each horse at
         // its own (not the last writer's) speed. Loaded by name over a save that holds no player count
