@@ -18,7 +18,7 @@ public class MenuControl : MonoBehaviour
     public Button continueGame;
     public Text[] bestime;
     public GameObject audiobj;
-    AudioSource[] a;
+    AudioSource[] audioSources;
     public AudioSource gallop;
     public Slider[] sliderObj;
     public GameObject[] horses;
@@ -77,14 +77,14 @@ public class MenuControl : MonoBehaviour
         Time.timeScale = 1;
         lm = LanguageManager.Instance;
         msm = FindObjectOfType<MobileDataManager>();
-        a = audiobj.GetComponents<AudioSource>();
+        audioSources = audiobj.GetComponents<AudioSource>();
         sliderObj[0].value = SaveData.saveData.GetFloat("music", 0.8f);
         sliderObj[1].value = SaveData.saveData.GetFloat("sfx", 0.8f);
-        // Settings are stored from 0 to 1, with 0.8 when missing. a[0] is music; a[1] and gallop
+        // Settings are stored from 0 to 1, with 0.8 when missing. audioSources[0] is music; audioSources[1] and gallop
         // share the effects volume.
-        a[0].volume = sliderObj[0].value;
-        a[1].volume = gallop.volume = sliderObj[1].value;
-        a[0].Play();
+        audioSources[0].volume = sliderObj[0].value;
+        audioSources[1].volume = gallop.volume = sliderObj[1].value;
+        audioSources[0].Play();
         gallop.Play();
         TrialCheck();
         // "continue" is set once a horse has been chosen. "exit" is read here and cleared right
@@ -673,7 +673,7 @@ public class MenuControl : MonoBehaviour
     }
     public void MusicSlider(Slider value)
     {
-        a[0].volume = value.value;
+        audioSources[0].volume = value.value;
 
 
 
@@ -681,7 +681,7 @@ public class MenuControl : MonoBehaviour
     }
     public void SFXSlider(Slider value)
     {
-        a[1].volume = gallop.volume = value.value;
+        audioSources[1].volume = gallop.volume = value.value;
         SaveData.saveData.SetFloat("sfx", value.value);
     }
     /// <summary>
@@ -689,7 +689,7 @@ public class MenuControl : MonoBehaviour
     /// </summary>
     public void DeselectSlider()
     {
-        a[1].Play();
+        audioSources[1].Play();
         msm.SaveGame();
     }
 
