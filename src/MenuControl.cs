@@ -535,34 +535,34 @@ public class MenuControl : MonoBehaviour
     /// </summary>
     IEnumerator FadeInOut()
     {
-        byte a = 15;
-        bool check = false;
+        byte alpha = 15;
+        bool fadingOut = false;
         // The "any key" prompt appears 5 s after the fade starts, whatever the fade is doing at
         // the time.
         Invoke("AnyKeyFun", 5);
-        while (a <= 255)
+        while (alpha <= 255)
         {
-            img.color = new Color32(255, 255, 255, a);
-            if (!check)
+            img.color = new Color32(255, 255, 255, alpha);
+            if (!fadingOut)
             {
-                a += 15;
+                alpha += 15;
                 yield return new WaitForSeconds(0.1f);
             }
             else
             {
-                a -= 15;
+                alpha -= 15;
                 yield return new WaitForSeconds(0.1f);
             }
             // Checked after each step: above 240 flips to fading out (alpha has reached 255),
             // below 15 flips to fading in (alpha has reached 0).
-            if (a > 240 || a < 15)
+            if (alpha > 240 || alpha < 15)
             {
-                check = !check;
-                if (a > 240)
+                fadingOut = !fadingOut;
+                if (alpha > 240)
                 {
                     yield return new WaitForSeconds(1f);
                 }
-                if (a < 15)
+                if (alpha < 15)
                 {
                     img.sprite = images[UnityEngine.Random.Range(0, images.Length)];
                 }
