@@ -48,17 +48,17 @@ public class InputTextManager : MonoBehaviour
     {
         // Strips the last two characters of the field's name, so "JockeyXX" becomes "Jockey"; a
         // name shorter than two characters throws.
-        string playerInput = name.Substring(0, name.Length - 2);
+        string fieldName = name.Substring(0, name.Length - 2);
 
-        if (playerInput == "Jockey")
+        if (fieldName == "Jockey")
         {
             // Any name that does not reduce to "Jockey" is treated as the horse field, and the
             // stripped name is the fallback text when nothing is saved.
-            inputFieldPlayer.text = SaveData.saveData.GetString("jockeyname",playerInput);
+            inputFieldPlayer.text = SaveData.saveData.GetString("jockeyname",fieldName);
         }
         else
         {
-            inputFieldHorse.text = SaveData.saveData.GetString("horsename", playerInput);
+            inputFieldHorse.text = SaveData.saveData.GetString("horsename", fieldName);
         }
     }
     /// <summary>
@@ -67,8 +67,8 @@ public class InputTextManager : MonoBehaviour
     /// </summary>
     public void OnInputEnd(string name)
     {
-        string playerInput = name.Substring(0, name.Length - 2);
-        if (playerInput == "Jockey")
+        string fieldName = name.Substring(0, name.Length - 2);
+        if (fieldName == "Jockey")
         {
             VirtualKeyboard(inputFieldPlayer, SaveData.saveData.GetString("jockeyname","Jockey"));
         }
