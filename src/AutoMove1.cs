@@ -15,7 +15,7 @@ public class AutoMove1 : MonoBehaviour
     UnityEngine.NavMeshAgent agent;// For Speed
     public Transform ray;  // Ray Cast Pos
     public GameObject[] gameMode;
-    bool flag = true;    // For Go single Time
+    bool canJump = true;    // For Go single Time
     bool run;
     int whipValue, whipCount;
     public bool gamescene = true;
@@ -257,11 +257,11 @@ public class AutoMove1 : MonoBehaviour
                     RaycastHit hit;
                     if (Physics.Raycast(ray.position, ray.forward, out hit, 25f))
                     {
-                        // flag blocks repeat jumps until jumptrigger clears it a second later.
-                        if (hit.collider.tag == "obstacle" && flag)
+                        // canJump blocks repeat jumps until jumptrigger clears it a second later.
+                        if (hit.collider.tag == "obstacle" && canJump)
                         {
                             anim.SetTrigger("jump");
-                            flag = false;
+                            canJump = false;
                             Invoke("jumptrigger", 1);
                         }
                     }
@@ -280,10 +280,10 @@ public class AutoMove1 : MonoBehaviour
             RaycastHit hit;
             if (Physics.Raycast(ray.position, ray.forward, out hit, 25f))
             {
-                if (hit.collider.tag == "obstacle" && flag)
+                if (hit.collider.tag == "obstacle" && canJump)
                 {
                     anim.SetTrigger("jump");
-                    flag = false;
+                    canJump = false;
                     Invoke("jumptrigger", 1);
                 }
             }
@@ -317,6 +317,6 @@ public class AutoMove1 : MonoBehaviour
 
     void jumptrigger()
     {
-        flag = true;
+        canJump = true;
     }
 }
