@@ -624,8 +624,7 @@ public class HorseControl : MonoBehaviour
             gameOverPanel.SetActive(true);
             // The Next button is selected for gamepad navigation; this needs an object named
             // "next" to be active.
-            var IsNextButtonSelected = GameObject.Find("next");
-            EventSystem.current.SetSelectedGameObject(IsNextButtonSelected);
+            EventSystem.current.SetSelectedGameObject(GameObject.Find("next"));
         }
     }
     void camchange()
