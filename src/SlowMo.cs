@@ -357,8 +357,7 @@ public class SlowMo : MonoBehaviour {
 	{
 		// Copy the buffer before the first yield, so the replay walks a fixed snapshot while
 		// RollUp keeps recording into the live list.
-		PlayerInfo[] temp=new PlayerInfo[list.Count];
-		temp=list.ToArray();
+		PlayerInfo[] frames=list.ToArray();
 
 		yield return new WaitForSeconds(0.5f);
 		SlowMotion=true;
@@ -379,14 +378,14 @@ public class SlowMo : MonoBehaviour {
             cams[Random.Range(0, cams.Length)].SetActive(true);
 
 			playerRigidbody.velocity=Vector3.zero;
-			playerTransform.position=temp[0].playerPosition;
+			playerTransform.position=frames[0].playerPosition;
 
-			for(int i=0;i<temp.Length;i++)
+			for(int i=0;i<frames.Length;i++)
 			{
-				playerTransform.localEulerAngles = temp[i].playerRotation;
-				playerRigidbody.velocity=temp[i].playerVelocity;
+				playerTransform.localEulerAngles = frames[i].playerRotation;
+				playerRigidbody.velocity=frames[i].playerVelocity;
 
-				if(temp[i].trigger==true)
+				if(frames[i].trigger==true)
 				{
 					// Both box colliders are turned off while a recorded jump replays, and fun
 					// turns jumping back on 1.5 s later.
@@ -398,8 +397,8 @@ public class SlowMo : MonoBehaviour {
 
 				// WaitForSeconds runs on scaled time, so at timeScale 0.5 each recorded step of
 				// fixedDeltaTime lasts twice as long in real time.
-				yield return new WaitForSeconds(temp[i].stateTime/2);
-				yield return new WaitForSeconds(temp[i].stateTime/2);
+				yield return new WaitForSeconds(frames[i].stateTime/2);
+				yield return new WaitForSeconds(frames[i].stateTime/2);
 			}
 
 		SlowMotion=false;
@@ -419,14 +418,12 @@ public class SlowMo : MonoBehaviour {
 	// FOR SLOW MOTION REPLAY with the AI horses
 	IEnumerator Replay2()
 	{
-		PlayerInfo[] temp=new PlayerInfo[list.Count];
-		PlayerInfo[][] tempAI=new PlayerInfo[listAI.Length][];
-		temp=list.ToArray();
+		PlayerInfo[] frames=list.ToArray();
+		PlayerInfo[][] aiFrames=new PlayerInfo[listAI.Length][];
 
 		for(int i=0;i<listAI.Length;i++)
 		{
-			tempAI[i]=new PlayerInfo[listAI[i].Count];
-			tempAI[i]=listAI[i].ToArray();
+			aiFrames[i]=listAI[i].ToArray();
 		}
 
 		SlowMotion=true;
@@ -455,23 +452,23 @@ public class SlowMo : MonoBehaviour {
 			// Both passes start from sample 30, so the player buffer and every AI buffer need at
 			// least 31 samples before Replay2 runs. With full 60-sample buffers this shows the
 			// last 30 steps.
-			playerTransform.position=temp[30].playerPosition;
+			playerTransform.position=frames[30].playerPosition;
 			for(int j=0;j<listAI.Length;j++)
 			{
 				if(AITransform.Length>0)
 				{
 					if(AITransform[j]!=null)
 					{
-						AITransform[j].position=tempAI[j][30].playerPosition;
+						AITransform[j].position=aiFrames[j][30].playerPosition;
 					}
 				}
 			}
 
 
-			for(int i=30;i<temp.Length;i++)
+			for(int i=30;i<frames.Length;i++)
 			{
-				playerTransform.localEulerAngles = temp[i].playerRotation;
-				playerRigidbody.velocity=temp[i].playerVelocity;
+				playerTransform.localEulerAngles = frames[i].playerRotation;
+				playerRigidbody.velocity=frames[i].playerVelocity;
 
 				for(int j=0;j<AI.Length;j++)
 				{
@@ -479,13 +476,13 @@ public class SlowMo : MonoBehaviour {
 					{
 						if(AITransform[j]!=null)
 						{
-							AITransform[j].localEulerAngles = tempAI[j][i].playerRotation;
-							AIRigidbody[j].velocity=tempAI[j][i].playerVelocity;
+							AITransform[j].localEulerAngles = aiFrames[j][i].playerRotation;
+							AIRigidbody[j].velocity=aiFrames[j][i].playerVelocity;
 						}
 					}
 				}
 
-				if(temp[i].trigger==true)
+				if(frames[i].trigger==true)
 				{
 					player.GetComponents<BoxCollider>()[0].enabled=false;
 					player.GetComponents<BoxCollider>()[1].enabled=false;
@@ -493,10 +490,10 @@ public class SlowMo : MonoBehaviour {
 					Invoke("fun",1.5f);
 				}
 
-				yield return new WaitForSeconds(temp[i].stateTime/2);
+				yield return new WaitForSeconds(frames[i].stateTime/2);
 				// Velocity is set again halfway through the step, so physics contacts during the
 				// wait do not let the horse drift far from the recorded motion.
-				playerRigidbody.velocity=temp[i].playerVelocity;
+				playerRigidbody.velocity=frames[i].playerVelocity;
 
 				for(int j=0;j<AI.Length;j++)
 				{
@@ -504,12 +501,12 @@ public class SlowMo : MonoBehaviour {
 					{
 						if(AIRigidbody[j]!=null)
 						{
-							AIRigidbody[j].velocity=tempAI[j][i].playerVelocity;
+							AIRigidbody[j].velocity=aiFrames[j][i].playerVelocity;
 						}
 					}
 				}
 
-				yield return new WaitForSeconds(temp[i].stateTime/2);
+				yield return new WaitForSeconds(frames[i].stateTime/2);
 
 			}
 			break;
@@ -522,22 +519,22 @@ public class SlowMo : MonoBehaviour {
 
 		while(true)
 		{
-			playerTransform.position=temp[30].playerPosition;
+			playerTransform.position=frames[30].playerPosition;
 			for(int j=0;j<AI.Length;j++)
 			{
 				if(AITransform.Length>0)
 				{
 					if(AITransform[j]!=null)
 					{
-						AITransform[j].position=tempAI[j][30].playerPosition;
+						AITransform[j].position=aiFrames[j][30].playerPosition;
 					}
 				}
 			}
 			
-			for(int i=30;i<temp.Length;i++)
+			for(int i=30;i<frames.Length;i++)
 			{
-				playerTransform.localEulerAngles = temp[i].playerRotation;
-				playerRigidbody.velocity=temp[i].playerVelocity;
+				playerTransform.localEulerAngles = frames[i].playerRotation;
+				playerRigidbody.velocity=frames[i].playerVelocity;
 				
 				for(int j=0;j<AI.Length;j++)
 				{
@@ -545,13 +542,13 @@ public class SlowMo : MonoBehaviour {
 					{
 						if(AITransform[j]!=null)
 						{
-							AITransform[j].localEulerAngles = tempAI[j][i].playerRotation;
-							AIRigidbody[j].velocity=tempAI[j][i].playerVelocity;
+							AITransform[j].localEulerAngles = aiFrames[j][i].playerRotation;
+							AIRigidbody[j].velocity=aiFrames[j][i].playerVelocity;
 						}
 					}
 				}
 				
-				if(temp[i].trigger==true)
+				if(frames[i].trigger==true)
 				{
 					player.GetComponents<BoxCollider>()[0].enabled=false;
 					player.GetComponents<BoxCollider>()[1].enabled=false;
@@ -559,8 +556,8 @@ public class SlowMo : MonoBehaviour {
 					Invoke("fun",1.5f);
 				}
 				
-				yield return new WaitForSeconds(temp[i].stateTime/2);
-				playerRigidbody.velocity=temp[i].playerVelocity;
+				yield return new WaitForSeconds(frames[i].stateTime/2);
+				playerRigidbody.velocity=frames[i].playerVelocity;
 				
 				for(int j=0;j<AI.Length;j++)
 				{
@@ -568,12 +565,12 @@ public class SlowMo : MonoBehaviour {
 					{
 						if(AITransform[j]!=null)
 						{
-							AIRigidbody[j].velocity=tempAI[j][i].playerVelocity;
+							AIRigidbody[j].velocity=aiFrames[j][i].playerVelocity;
 						}
 					}
 				}
 				
-				yield return new WaitForSeconds(temp[i].stateTime/2);
+				yield return new WaitForSeconds(frames[i].stateTime/2);
 			}
 			break;
 		}
