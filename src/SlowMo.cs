@@ -580,24 +580,24 @@ public class SlowMo : MonoBehaviour {
 			// 0.8 before the snap to 1.
 			Time.timeScale=1f;
 			playerAnimator.SetBool("WhipThrow",true);
-			float tame=0;
+			float step=0;
 			yield return new WaitForSeconds(0.25f);
 			Time.timeScale=0.5f;
 			while(true)
 			{
-				Time.timeScale-=tame;
-				tame+=0.05f;
+				Time.timeScale-=step;
+				step+=0.05f;
 				yield return new WaitForSeconds(0.12f);
-				if(tame==0.2f)
+				if(step==0.2f)
 				break;
 			}
-			tame=0;
+			step=0;
 			while(true)
 			{
-				Time.timeScale+=tame;
-				tame+=0.2f;
+				Time.timeScale+=step;
+				step+=0.2f;
 				yield return new WaitForSeconds(0.06f);
-				if(tame>0.5f)
+				if(step>0.5f)
 				break;
 			}
 			Time.timeScale=1f;
