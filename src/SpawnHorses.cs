@@ -213,14 +213,14 @@ public class SpawnHorses : MonoBehaviour {
 
         bool t2f = false, t1f = false;
 
-        float temp = Random.Range(3f, 4f);
+        float speed = Random.Range(3f, 4f);
         while (true)
         {
             if (tFlag)
             {
                 if (t1f)
                 {
-                    t1.anchoredPosition = Vector2.Lerp(t1.anchoredPosition, new Vector2(bgWidth, 0), Time.deltaTime * temp);
+                    t1.anchoredPosition = Vector2.Lerp(t1.anchoredPosition, new Vector2(bgWidth, 0), Time.deltaTime * speed);
                     // Lerp only approaches the target and never reaches it, so the direction flips
                     // once within 1 unit of the edge. Checking for an exact match would never
                     // flip.
@@ -231,7 +231,7 @@ public class SpawnHorses : MonoBehaviour {
                 }
                 else
                 {
-                    t1.anchoredPosition = Vector2.Lerp(t1.anchoredPosition, new Vector2(-bgWidth, 0), Time.deltaTime * temp);
+                    t1.anchoredPosition = Vector2.Lerp(t1.anchoredPosition, new Vector2(-bgWidth, 0), Time.deltaTime * speed);
                     if (t1.anchoredPosition.x < -bgWidth + 1)
                     {
                         t1f = true;
@@ -242,7 +242,7 @@ public class SpawnHorses : MonoBehaviour {
             {
                 if (t2f)
                 {
-                    t2.anchoredPosition = Vector2.Lerp(t2.anchoredPosition, new Vector2(bgWidth, 0), Time.deltaTime * temp);
+                    t2.anchoredPosition = Vector2.Lerp(t2.anchoredPosition, new Vector2(bgWidth, 0), Time.deltaTime * speed);
                     if (t2.anchoredPosition.x > bgWidth - 1)
                     {
                         t2f = false;
@@ -250,7 +250,7 @@ public class SpawnHorses : MonoBehaviour {
                 }
                 else
                 {
-                    t2.anchoredPosition = Vector2.Lerp(t2.anchoredPosition, new Vector2(-bgWidth, 0), Time.deltaTime * temp);
+                    t2.anchoredPosition = Vector2.Lerp(t2.anchoredPosition, new Vector2(-bgWidth, 0), Time.deltaTime * speed);
                     if (t2.anchoredPosition.x < -bgWidth + 1)
                     {
                         t2f = true;
