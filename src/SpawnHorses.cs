@@ -711,24 +711,24 @@ public class SpawnHorses : MonoBehaviour {
     int SeasonFinishCheck(int season, bool newhorse, int min, int max)
     {
         int i = 1;
-        bool flag = false;
+        bool allMarked = false;
 
-        // Stops at the first unmarked level, so flag is true only if every one of levels 1-5 is
+        // Stops at the first unmarked level, so allMarked is true only if every one of levels 1-5 is
         // set.
         for (i = 1; i < 6; i++)
         {
             if(SaveData.saveData.GetBool("s" + season + "l" + i))
             {
-                flag = true;
+                allMarked = true;
             }
             else
             {
-                flag = false;
+                allMarked = false;
                 break;
             }
         }
 
-        if (flag)
+        if (allMarked)
         {
             if (season == 11)
             {
@@ -1215,23 +1215,23 @@ public class SpawnHorses : MonoBehaviour {
                 }
             case 4:
                 {
-                    bool flag = false;
+                    bool allMarked = false;
                     // The finale opens only when levels 1-4 of season 11 are all marked; otherwise
                     // the player goes back to the menu.
                     for (int i = 1; i < 5; i++)
                     {
                         if(SaveData.saveData.GetBool("s11l" + i))
                         {
-                            flag = true;
+                            allMarked = true;
                         }
                         else
                         {
-                            flag = false;
+                            allMarked = false;
                             break;
                         }
                     }
 
-                    if(flag)
+                    if(allMarked)
                     {
                         SaveData.saveData.SetInt("level", 5);
                         SaveData.saveData.SetString("racetype", "final");
