@@ -102,18 +102,18 @@ public class HorseRank : MonoBehaviour {
     {
         while (true)
         {
-            Vector3 temp;
+            Vector3 checkpointForward;
             if (gameModes[0].activeInHierarchy)
             {
-                temp = waypointsNormal[index].forward;
+                checkpointForward = waypointsNormal[index].forward;
             }
             else if (gameModes[1].activeInHierarchy)
             {
-                temp = waypointsHurdle[index].forward;
+                checkpointForward = waypointsHurdle[index].forward;
             }
             else
             {
-                temp = waypointsStraight[index].forward;
+                checkpointForward = waypointsStraight[index].forward;
             }
             // Runs only while SpawnHorses.flag is set and SpawnHorses.myhorse is not.
             if (SpawnHorses.flag && !SpawnHorses.myhorse)
@@ -125,7 +125,7 @@ public class HorseRank : MonoBehaviour {
                     wrongway.SetActive(false);
                     wrongside = false;
                 }
-                else if (Vector3.Angle(transform.forward, temp) > 120 && index <= checkindex)
+                else if (Vector3.Angle(transform.forward, checkpointForward) > 120 && index <= checkindex)
                 {
                     wrongway.SetActive(true);
                     wrongside = true;
