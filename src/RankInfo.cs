@@ -31,12 +31,12 @@ public class RankInfo : MonoBehaviour {
 			// checkpoint and distance tie-break decides between them.
 			int ret = x.ftime.CompareTo(y.ftime);
 			if (ret == 0) {
-				int two = y.checkpoint.CompareTo(x.checkpoint);
-				if (two == 0)
+				int byCheckpoint = y.checkpoint.CompareTo(x.checkpoint);
+				if (byCheckpoint == 0)
 				{
 					return x.distance.CompareTo(y.distance);
 				}
-				return two;
+				return byCheckpoint;
 			}
 			else
 			{
@@ -52,12 +52,12 @@ public class RankInfo : MonoBehaviour {
 	{
 		public int Compare(info x, info y)
 		{
-			int two = y.checkpoint.CompareTo(x.checkpoint);
-			if (two == 0)
+			int byCheckpoint = y.checkpoint.CompareTo(x.checkpoint);
+			if (byCheckpoint == 0)
 			{
 				return x.distance.CompareTo(y.distance);
 			}
-			return two;
+			return byCheckpoint;
 		}
 	}
 
@@ -227,8 +227,7 @@ public class RankInfo : MonoBehaviour {
         if (level != 1) {
             if (!stop == true) {
 
-                IComparer<info> mc = new MyOrderingClass ();
-                list.Sort (mc);
+                list.Sort (new MyOrderingClass ());
                 for (int i = 0; i < number.Length; i++) {
                     // Live place of the player is frozen once the race is over.
                     if (list [i].number == 7 && gameover == false) {
