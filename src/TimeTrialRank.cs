@@ -27,12 +27,12 @@ public class TimeTrialRank : MonoBehaviour
         public int number;
         public float bestime;
     }
-    info obj;
+    info entry;
     List<info> list = new List<info>();
     public static info[] tempInfo = new info[10];
 
     public float mini = 45, max = 52;
-    info[] obj1 = new info[10];
+    info[] rivals = new info[10];
     void Start()
     {
         sh = GameObject.FindWithTag("player").GetComponent<HorseRank>();
@@ -46,23 +46,23 @@ public class TimeTrialRank : MonoBehaviour
 
         Invoke("init", 0.5f);
 
-        for (int i = 0; i < obj1.Length; i++)
+        for (int i = 0; i < rivals.Length; i++)
         {
             // Slot 6 gets no rival time; Update fills it from the player's own finish time.
             if (i != 6)
             {
-                obj1[i] = new info();
-                obj1[i].bestime = UnityEngine.Random.Range(mini, max);
+                rivals[i] = new info();
+                rivals[i].bestime = UnityEngine.Random.Range(mini, max);
             }
-            // bestTime has one entry fewer than obj1, because the player is left out and the
+            // bestTime has one entry fewer than rivals, because the player is left out and the
             // rivals above slot 6 shift down by one.
             if(i < 6)
             {
-                bestTime[i].text = obj1[i].bestime.ToString();
+                bestTime[i].text = rivals[i].bestime.ToString();
             }
             else if(i > 6)
             {
-                bestTime[i - 1].text = obj1[i].bestime.ToString();
+                bestTime[i - 1].text = rivals[i].bestime.ToString();
             }
         }
         // Sorts ascending by parsing the displayed text. It must run before the formatting loop
@@ -112,27 +112,27 @@ public class TimeTrialRank : MonoBehaviour
 
             for (int i = 0; i < number.Length; i++)
             {
-                obj = new info();
+                entry = new info();
                 if (i == 6)
                 {
                     if (SaveData.saveData.GetBool("dead"))
                     {
                         // A player who is "dead" gets 1000 s, which ranks them below every rival
                         // time in [45, 52).
-                        obj.bestime = 1000;
+                        entry.bestime = 1000;
                     }
                     else
                     {
-                        obj.bestime = sh.finishtime;
+                        entry.bestime = sh.finishtime;
                     }
                 }
                 else
                 {
-                    obj.bestime = obj1[i].bestime;
+                    entry.bestime = rivals[i].bestime;
                 }
 
-                obj.number = i + 1;
-                list.Add(obj);
+                entry.number = i + 1;
+                list.Add(entry);
             }
         }
     }
