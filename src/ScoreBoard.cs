@@ -19,13 +19,13 @@ public class ScoreBoard : MonoBehaviour {
     string[] tempSJ;
     string[] tempCJ;
     int[] number;
-    int[] dummySocre;
+    int[] raceScore;
     int[] tempRank;
 
     string _FileLocation;
     string _FileName;
 
-    bool flag = true;
+    bool scorePending = true;
 
     UserData myData;
     UserData localData;
@@ -35,7 +35,7 @@ public class ScoreBoard : MonoBehaviour {
 
     void Start() {
         number = new int[10];
-        dummySocre = new int[10];
+        raceScore = new int[10];
         tempSJ = new string[10];
         tempCJ = new string[10];
         tempRank = new int[10];
@@ -84,9 +84,9 @@ public class ScoreBoard : MonoBehaviour {
                     int D = number[i];
                     number[i] = number[j];
                     number[j] = D;
-                    D = dummySocre[i];
-                    dummySocre[i] = dummySocre[j];
-                    dummySocre[j] = D;
+                    D = raceScore[i];
+                    raceScore[i] = raceScore[j];
+                    raceScore[j] = D;
                 }
             }
         }
@@ -99,27 +99,27 @@ public class ScoreBoard : MonoBehaviour {
 
     void ChampionCheck() {
         int i = 1;
-        bool l = false;
-        // l ends true only when every key from s11l1 to s11l5 is set. The first unset key stops
+        bool finaleDone = false;
+        // finaleDone ends true only when every key from s11l1 to s11l5 is set. The first unset key stops
         // the loop.
         for (; i < 6; i++) {
             if (SaveData.saveData.GetBool("s11l" + i)) {
-                l = true;
+                finaleDone = true;
             } else {
-                l = false;
+                finaleDone = false;
                 break;
             }
         }
 
-        if (l && !SaveData.saveData.GetBool("gamefinished")) {
+        if (finaleDone && !SaveData.saveData.GetBool("gamefinished")) {
             for (int j = 0; j < tempRank.Length; j++) {
                 tempRank[j] = SaveData.saveData.GetInt("CS" + (j + 1));
             }
             // Best first, so the check below compares the player with the three best totals.
             System.Array.Sort(tempRank);
             System.Array.Reverse(tempRank);
-            int D = SaveData.saveData.GetInt("CS7");
-            if (D >= tempRank[0] || D >= tempRank[1] || D >= tempRank[2]) {
+            int playerTotal = SaveData.saveData.GetInt("CS7");
+            if (playerTotal >= tempRank[0] || playerTotal >= tempRank[1] || playerTotal >= tempRank[2]) {
                 SaveData.saveData.SetBool("gamefinished", true);
             }
         }
@@ -130,18 +130,18 @@ public class ScoreBoard : MonoBehaviour {
             for (int j = 0; j < myData._iUser.name.Length; j++) {
                 // Both tables sort descending, and each name moves with its score.
                 if (myData._iUser.SScore[i] > myData._iUser.SScore[j]) {
-                    int asd = myData._iUser.SScore[i];
+                    int score = myData._iUser.SScore[i];
                     myData._iUser.SScore[i] = myData._iUser.SScore[j];
-                    myData._iUser.SScore[j] = asd;
+                    myData._iUser.SScore[j] = score;
                     string Q = tempSJ[i];
                     tempSJ[i] = tempSJ[j];
                     tempSJ[j] = Q;
                 }
 
                 if (myData._iUser.CScore[i] > myData._iUser.CScore[j]) {
-                    int asd = myData._iUser.CScore[i];
+                    int score = myData._iUser.CScore[i];
                     myData._iUser.CScore[i] = myData._iUser.CScore[j];
-                    myData._iUser.CScore[j] = asd;
+                    myData._iUser.CScore[j] = score;
                     string Q = tempCJ[i];
                     tempCJ[i] = tempCJ[j];
                     tempCJ[j] = Q;
@@ -158,14 +158,14 @@ public class ScoreBoard : MonoBehaviour {
 
     void Update() {
         if (SpawnHorses.scoreFlag || FreeRiderRank.scoreFlag || SpawnHorsesForest.scoreFlag) {
-            // flag makes scoring run once per instance, even though scoreFlag stays set across
+            // scorePending makes scoring run once per instance, even though scoreFlag stays set across
             // frames.
-            if (flag) {
-                flag = false;
+            if (scorePending) {
+                scorePending = false;
                 for (int i = 0; i < number.Length; i++) {
                     // Text that is not a number throws here.
                     number[i] = int.Parse(tempNumber[i].text);
-                    dummySocre[i] = int.Parse(tempScore[i].text);
+                    raceScore[i] = int.Parse(tempScore[i].text);
                 }
                 Arrange();
             }
@@ -176,15 +176,15 @@ public class ScoreBoard : MonoBehaviour {
         // Only a result at least as good as the player's last score on this season and level is
         // stored. Index 6 is the player, and keys join the numbers as text, so season 1, level 2,
         // jockey 7 gives "DS127".
-        if (SaveData.saveData.GetInt("DS" + season + level + 7) <= dummySocre[6]) {
+        if (SaveData.saveData.GetInt("DS" + season + level + 7) <= raceScore[6]) {
             for (int i = 0; i < number.Length; i++) {
                 // This race's earlier score is taken out before the new one is added, so a replay
                 // replaces it. For example, an earlier 8 and a new 12 raise the totals by 4.
                 myData._iUser.SScore[i] -= SaveData.saveData.GetInt("DS" + season + level + (i + 1), 0);
                 myData._iUser.CScore[i] -= SaveData.saveData.GetInt("DS" + season + level + (i + 1), 0);
                 myData._iUser.name[i] = jname[i];
-                myData._iUser.SScore[i] += dummySocre[i];
-                myData._iUser.CScore[i] += dummySocre[i];
+                myData._iUser.SScore[i] += raceScore[i];
+                myData._iUser.CScore[i] += raceScore[i];
             }
 
             for (int i = 0; i < number.Length; i++) {
@@ -195,7 +195,7 @@ public class ScoreBoard : MonoBehaviour {
             // These are written after the totals so that the next replay takes off this run's
             // scores.
             for (int i = 0; i < number.Length; i++) {
-                SaveData.saveData.SetInt("DS" + season + level + (i + 1), dummySocre[i]);
+                SaveData.saveData.SetInt("DS" + season + level + (i + 1), raceScore[i]);
             }
             ChampionCheck();
         }
