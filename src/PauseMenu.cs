@@ -218,21 +218,21 @@
 		}
 		}
 
-		public void MusicSlider(Slider value){
+		public void MusicSlider(Slider slider){
 			
 			// Music plays at 60% of the slider value, e.g. 0.5 gives 0.3.
-			a [0].volume = value.value*0.6f;
-			SaveData.saveData.SetFloat ("music", value.value);
+			a [0].volume = slider.value*0.6f;
+			SaveData.saveData.SetFloat ("music", slider.value);
 		}
 
-		public void SFXSlider(Slider value){
+		public void SFXSlider(Slider slider){
 			for (int i = 1; i < a.Length; i++) {
-				a [i].volume = value.value;
+				a [i].volume = slider.value;
 			}
 			// The horse and the first crowd source get 60% of the effects value, the other sources
 			// get the full value.
-			a[3].volume = a[1].volume = value.value*0.6f;
-			SaveData.saveData.SetFloat ("sfx", value.value);
+			a[3].volume = a[1].volume = slider.value*0.6f;
+			SaveData.saveData.SetFloat ("sfx", slider.value);
 		}
 
 		public void DeselectSlider(){
