@@ -18,12 +18,12 @@ public class CameraControl : MonoBehaviour {
     Material horseMaterial, jockeyMaterial;
     [SerializeField]
     Material[] horseMaterials, jockeyMaterials;
-    bool heno;
+    bool deathViewStarted;
 
     // Use this for initialization
     void Start() {
 
-        heno = false;
+        deathViewStarted = false;
 
         SaveData.saveData.SetBool("dead", false);
         HorseControl.showGameOver = false;
@@ -163,10 +163,10 @@ public class CameraControl : MonoBehaviour {
             }
         }
 
-        else if (SaveData.saveData.GetBool("dead") && !heno && level != 1)
+        else if (SaveData.saveData.GetBool("dead") && !deathViewStarted && level != 1)
         {
             StartCoroutine(fun());
-            heno = true;
+            deathViewStarted = true;
         }
     }
 
@@ -174,9 +174,9 @@ public class CameraControl : MonoBehaviour {
     {
         yield return new WaitForSeconds(4);
 
-        // heno is never cleared in the code shown, so this loop keeps the chase camera on the
+        // deathViewStarted is never cleared, so this loop keeps the chase camera on the
         // Enemy-tagged object every frame, overriding later camera switches.
-        while (heno)
+        while (deathViewStarted)
         {
             foreach (GameObject cam in cameras)
             {
