@@ -228,14 +228,14 @@ public class SpawnHorsesSS : MonoBehaviour
         tFlag1 = tFlag2 = tFlag3 = tFlag4 = true;
         bool t11f, t12f, t21f, t22f, t31f, t32f, t41f, t42f;
         t11f = t12f = t21f = t22f = t31f = t32f = t41f = t42f = false;
-        float temp = Random.Range(3.0f, 4.0f);
+        float speedFactor = Random.Range(3.0f, 4.0f);
         while(true)
         {
             if (tFlag1)
             {
                 if (t11f)
                 {
-                    t11.anchoredPosition = Vector2.Lerp(t11.anchoredPosition, new Vector2(-bgWidth1, 0), Time.deltaTime * temp);
+                    t11.anchoredPosition = Vector2.Lerp(t11.anchoredPosition, new Vector2(-bgWidth1, 0), Time.deltaTime * speedFactor);
                     if (t11.anchoredPosition.x < -bgWidth1 + 1)
                     {
                         t11f = false;
@@ -243,7 +243,7 @@ public class SpawnHorsesSS : MonoBehaviour
                 }
                 else
                 {
-                    t11.anchoredPosition = Vector2.Lerp(t11.anchoredPosition, new Vector2(bgWidth1, 0), Time.deltaTime * temp);
+                    t11.anchoredPosition = Vector2.Lerp(t11.anchoredPosition, new Vector2(bgWidth1, 0), Time.deltaTime * speedFactor);
                     if (t11.anchoredPosition.x > bgWidth1 - 1)
                     {
                         t11f = true;
@@ -252,7 +252,7 @@ public class SpawnHorsesSS : MonoBehaviour
 
                 if (t12f)
                 {
-                    t12.anchoredPosition = Vector2.Lerp(t12.anchoredPosition, new Vector2(-bgWidth1, 0), Time.deltaTime * temp);
+                    t12.anchoredPosition = Vector2.Lerp(t12.anchoredPosition, new Vector2(-bgWidth1, 0), Time.deltaTime * speedFactor);
                     if (t12.anchoredPosition.x < -bgWidth1 + 1)
                     {
                         t12f = false;
@@ -260,7 +260,7 @@ public class SpawnHorsesSS : MonoBehaviour
                 }
                 else
                 {
-                    t12.anchoredPosition = Vector2.Lerp(t12.anchoredPosition, new Vector2(bgWidth1, 0), Time.deltaTime * temp);
+                    t12.anchoredPosition = Vector2.Lerp(t12.anchoredPosition, new Vector2(bgWidth1, 0), Time.deltaTime * speedFactor);
                     if (t12.anchoredPosition.x > bgWidth1 - 1)
                     {
                         t12f = true;
@@ -271,7 +271,7 @@ public class SpawnHorsesSS : MonoBehaviour
             {
                 if (t21f)
                 {
-                    t21.anchoredPosition = Vector2.Lerp(t21.anchoredPosition, new Vector2(-bgWidth2, 0), Time.deltaTime * temp);
+                    t21.anchoredPosition = Vector2.Lerp(t21.anchoredPosition, new Vector2(-bgWidth2, 0), Time.deltaTime * speedFactor);
                     if (t21.anchoredPosition.x < -bgWidth2 + 1)
                     {
                         t21f = false;
@@ -279,7 +279,7 @@ public class SpawnHorsesSS : MonoBehaviour
                 }
                 else
                 {
-                    t21.anchoredPosition = Vector2.Lerp(t21.anchoredPosition, new Vector2(bgWidth2, 0), Time.deltaTime * temp);
+                    t21.anchoredPosition = Vector2.Lerp(t21.anchoredPosition, new Vector2(bgWidth2, 0), Time.deltaTime * speedFactor);
                     if (t21.anchoredPosition.x > bgWidth2 - 1)
                     {
                         t21f = true;
@@ -287,7 +287,7 @@ public class SpawnHorsesSS : MonoBehaviour
                 }
                 if (t22f)
                 {
-                    t22.anchoredPosition = Vector2.Lerp(t22.anchoredPosition, new Vector2(-bgWidth2, 0), Time.deltaTime * temp);
+                    t22.anchoredPosition = Vector2.Lerp(t22.anchoredPosition, new Vector2(-bgWidth2, 0), Time.deltaTime * speedFactor);
                     if (t22.anchoredPosition.x < -bgWidth2 + 1)
                     {
                         t22f = false;
@@ -295,7 +295,7 @@ public class SpawnHorsesSS : MonoBehaviour
                 }
                 else
                 {
-                    t22.anchoredPosition = Vector2.Lerp(t22.anchoredPosition, new Vector2(bgWidth2, 0), Time.deltaTime * temp);
+                    t22.anchoredPosition = Vector2.Lerp(t22.anchoredPosition, new Vector2(bgWidth2, 0), Time.deltaTime * speedFactor);
                     if (t22.anchoredPosition.x > bgWidth2 - 1)
                     {
                         t22f = true;
@@ -307,7 +307,7 @@ public class SpawnHorsesSS : MonoBehaviour
             {
                 if (t31f)
                 {
-                    t31.anchoredPosition = Vector2.Lerp(t31.anchoredPosition, new Vector2(-bgWidth3, 0), Time.deltaTime * temp);
+                    t31.anchoredPosition = Vector2.Lerp(t31.anchoredPosition, new Vector2(-bgWidth3, 0), Time.deltaTime * speedFactor);
                     if (t31.anchoredPosition.x < -bgWidth3 + 1)
                     {
                         t31f = false;
@@ -315,7 +315,7 @@ public class SpawnHorsesSS : MonoBehaviour
                 }
                 else
                 {
-                    t31.anchoredPosition = Vector2.Lerp(t31.anchoredPosition, new Vector2(bgWidth3, 0), Time.deltaTime * temp);
+                    t31.anchoredPosition = Vector2.Lerp(t31.anchoredPosition, new Vector2(bgWidth3, 0), Time.deltaTime * speedFactor);
                     if (t31.anchoredPosition.x > bgWidth3 - 1)
                     {
                         t31f = true;
@@ -324,7 +324,7 @@ public class SpawnHorsesSS : MonoBehaviour
 
                 if (t32f)
                 {
-                    t32.anchoredPosition = Vector2.Lerp(t32.anchoredPosition, new Vector2(-bgWidth3, 0), Time.deltaTime * temp);
+                    t32.anchoredPosition = Vector2.Lerp(t32.anchoredPosition, new Vector2(-bgWidth3, 0), Time.deltaTime * speedFactor);
                     if (t32.anchoredPosition.x < -bgWidth3 + 1)
                     {
                         t32f = false;
@@ -332,7 +332,7 @@ public class SpawnHorsesSS : MonoBehaviour
                 }
                 else
                 {
-                    t32.anchoredPosition = Vector2.Lerp(t32.anchoredPosition, new Vector2(bgWidth3, 0), Time.deltaTime * temp);
+                    t32.anchoredPosition = Vector2.Lerp(t32.anchoredPosition, new Vector2(bgWidth3, 0), Time.deltaTime * speedFactor);
                     if (t32.anchoredPosition.x > bgWidth3 - 1)
                     {
                         t32f = true;
@@ -343,7 +343,7 @@ public class SpawnHorsesSS : MonoBehaviour
             {
                 if (t41f)
                 {
-                    t41.anchoredPosition = Vector2.Lerp(t41.anchoredPosition, new Vector2(-bgWidth4, 0), Time.deltaTime * temp);
+                    t41.anchoredPosition = Vector2.Lerp(t41.anchoredPosition, new Vector2(-bgWidth4, 0), Time.deltaTime * speedFactor);
                     if (t41.anchoredPosition.x < -bgWidth4 + 1)
                     {
                         t41f = false;
@@ -351,7 +351,7 @@ public class SpawnHorsesSS : MonoBehaviour
                 }
                 else
                 {
-                    t41.anchoredPosition = Vector2.Lerp(t41.anchoredPosition, new Vector2(bgWidth4, 0), Time.deltaTime * temp);
+                    t41.anchoredPosition = Vector2.Lerp(t41.anchoredPosition, new Vector2(bgWidth4, 0), Time.deltaTime * speedFactor);
                     if (t41.anchoredPosition.x > bgWidth4 - 1)
                     {
                         t41f = true;
@@ -360,7 +360,7 @@ public class SpawnHorsesSS : MonoBehaviour
 
                 if (t42f)
                 {
-                    t42.anchoredPosition = Vector2.Lerp(t42.anchoredPosition, new Vector2(-bgWidth4, 0), Time.deltaTime * temp);
+                    t42.anchoredPosition = Vector2.Lerp(t42.anchoredPosition, new Vector2(-bgWidth4, 0), Time.deltaTime * speedFactor);
                     if (t42.anchoredPosition.x < -bgWidth4 + 1)
                     {
                         t42f = false;
@@ -368,7 +368,7 @@ public class SpawnHorsesSS : MonoBehaviour
                 }
                 else
                 {
-                    t42.anchoredPosition = Vector2.Lerp(t42.anchoredPosition, new Vector2(bgWidth4, 0), Time.deltaTime * temp);
+                    t42.anchoredPosition = Vector2.Lerp(t42.anchoredPosition, new Vector2(bgWidth4, 0), Time.deltaTime * speedFactor);
                     if (t42.anchoredPosition.x > bgWidth4 - 1)
                     {
                         t42f = true;
@@ -388,9 +388,9 @@ public class SpawnHorsesSS : MonoBehaviour
             milisec = Mathf.FloorToInt((finishtime - Mathf.Floor(finishtime)) * 100);
             sec = Mathf.FloorToInt(finishtime) % 60;
             min = Mathf.FloorToInt(finishtime) / 60;
-            string time1 = lm.GetTextValue("time") + " : " + min.ToString("00") + ":" + sec.ToString("00") + ":" + milisec.ToString("00");
+            string clock = lm.GetTextValue("time") + " : " + min.ToString("00") + ":" + sec.ToString("00") + ":" + milisec.ToString("00");
             // Every screen shows the same clock because the race has only one timer.
-            time.text = time4.text = time3.text = time2.text = time1;
+            time.text = time4.text = time3.text = time2.text = clock;
         }
     }
     // Update is called once per frame
@@ -488,13 +488,13 @@ public class SpawnHorsesSS : MonoBehaviour
     /// The loading screen is shown for 3 s before the load. Because home, restart and next set
     /// timeScale to 1 first, this scaled wait still runs out.
     /// </summary>
-    IEnumerator Loading(string str)
+    IEnumerator Loading(string sceneName)
     {
         panel.SetActive(false);
         loadingPanel.SetActive(true);
         loadingHorse.SetActive(true);
         yield return new WaitForSeconds(3);
-        SceneManager.LoadScene(str);
+        SceneManager.LoadScene(sceneName);
     }
     public void next()
     {
