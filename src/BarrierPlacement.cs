@@ -6,16 +6,16 @@ using UnityEngine;
 public class BarrierPlacement : MonoBehaviour 
 {
 
-	Vector3 tempPosition;
-	Quaternion tempRotation;
+	Vector3 startPosition;
+	Quaternion startRotation;
 
 
 	// Use this for initialization
 	void Start ()
     {
 
-		tempPosition = transform.position;
-		tempRotation = transform.rotation;
+		startPosition = transform.position;
+		startRotation = transform.rotation;
 	}
 	
 	// Update is called once per frame
@@ -28,8 +28,8 @@ public class BarrierPlacement : MonoBehaviour
 	void Replace ()
     {
 
-		transform.position = tempPosition;
-		transform.rotation = tempRotation;
+		transform.position = startPosition;
+		transform.rotation = startRotation;
 
 	}
 
@@ -38,7 +38,7 @@ public class BarrierPlacement : MonoBehaviour
 
 		// Compares only distance from the origin, so a move that keeps that distance does not
 		// schedule a reset; each qualifying collision exit schedules another Replace call.
-		if (transform.position.magnitude != tempPosition.magnitude) 
+		if (transform.position.magnitude != startPosition.magnitude) 
 		{
 			Invoke ("Replace", 30);
 
