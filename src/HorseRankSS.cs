@@ -41,7 +41,7 @@ public class HorseRankSS : MonoBehaviour
     public GameObject wrongway;
     bool wrongside;
     Vector3 zero;
-    string substr1, substr2;
+    string tagPrefix, playerNumber;
     bool forest;
 
     // Use this for initialization
@@ -52,8 +52,8 @@ public class HorseRankSS : MonoBehaviour
         if (gameObject.tag.Substring(0, 5) == "horse")
         {
             StartCoroutine("CheckWrongSide");
-            substr1 = gameObject.tag.Substring(0, 5);
-            substr2 = gameObject.tag.Substring(5, 1);
+            tagPrefix = gameObject.tag.Substring(0, 5);
+            playerNumber = gameObject.tag.Substring(5, 1);
         }
 
         for (int i = 0; i < straightcheck.Length; i++)
@@ -156,7 +156,7 @@ public class HorseRankSS : MonoBehaviour
             min = Mathf.FloorToInt(finishtime) / 60;
             finishTimeText.text = min.ToString("00") + ":" + sec.ToString("00") + ":" + miliSec.ToString("00");
 
-            if (substr1 == "horse" && !wrongside)
+            if (tagPrefix == "horse" && !wrongside)
             {
                 if (gameModes[2].activeInHierarchy)         //Straight
                 {
@@ -172,22 +172,22 @@ public class HorseRankSS : MonoBehaviour
                     }
                    
                     
-                    if (substr2 == "1")
+                    if (playerNumber == "1")
                     {
                         obj.distance.text = obj.lm.GetTextValue("distance") + " : " + totaldistance + " m";
                     }
 
-                    else if (substr2 == "2")
+                    else if (playerNumber == "2")
                     {
                         obj.distance2.text = obj.lm.GetTextValue("distance") + " : " + totaldistance + " m";
                     }
 
-                    else if (substr2 == "3")
+                    else if (playerNumber == "3")
                     {
                         obj.distance3.text = obj.lm.GetTextValue("distance") + " : " + totaldistance + " m";
                     }
 
-                    else if (substr2 == "4")
+                    else if (playerNumber == "4")
                     {
                         obj.distance4.text = obj.lm.GetTextValue("distance") + " : " + totaldistance + " m";
                     }
@@ -236,22 +236,22 @@ public class HorseRankSS : MonoBehaviour
                         
                     }
 
-                    if (substr2 == "1")
+                    if (playerNumber == "1")
                     {
                         obj.distance.text = obj.lm.GetTextValue("distance") + " : " + (int)((totaldistance) * 0.616f) + " m";
                     }
 
-                    else if (substr2 == "2")
+                    else if (playerNumber == "2")
                     {
                         obj.distance2.text = obj.lm.GetTextValue("distance") + " : " + (int)((totaldistance) * 0.616f) + " m";
                     }
 
-                    else if (substr2 == "3")
+                    else if (playerNumber == "3")
                     {
                         obj.distance3.text = obj.lm.GetTextValue("distance") + " : " + (int)((totaldistance) * 0.616f) + " m";
                     }
 
-                    else if (substr2 == "4")
+                    else if (playerNumber == "4")
                     {
                         obj.distance4.text = obj.lm.GetTextValue("distance") + " : " + (int)((totaldistance) * 0.616f) + " m";
                     }
@@ -293,22 +293,22 @@ public class HorseRankSS : MonoBehaviour
                         
                     }
 
-                    if (substr2 == "1")
+                    if (playerNumber == "1")
                     {
                         obj.distance.text = obj.lm.GetTextValue("distance") + " : " + (int)((totaldistance) * 0.7175f) + " m";
                     }
 
-                    else if (substr2 == "2")
+                    else if (playerNumber == "2")
                     {
                         obj.distance2.text = obj.lm.GetTextValue("distance") + " : " + (int)((totaldistance) * 0.7175f) + " m";
                     }
 
-                    else if (substr2 == "3")
+                    else if (playerNumber == "3")
                     {
                         obj.distance3.text = obj.lm.GetTextValue("distance") + " : " + (int)((totaldistance) * 0.7175f) + " m";
                     }
 
-                    else if (substr2 == "4")
+                    else if (playerNumber == "4")
                     {
                         obj.distance4.text = obj.lm.GetTextValue("distance") + " : " + (int)((totaldistance) * 0.7175f) + " m";
                     }
