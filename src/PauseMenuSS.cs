@@ -112,7 +112,7 @@
 	/// True while at least one horse among the active screens (2, 3 or 4) has not finished; any
 	/// other screen count gives false.
 	/// </summary>
-	bool myhorseFun(){
+	bool AnyHorseRacing(){
 		if (SaveData.saveData.GetInt ("screens") == 2) {
 			if (!SpawnHorsesSS.myhorse1 || !SpawnHorsesSS.myhorse2) {
 
@@ -140,7 +140,7 @@
 
 			// Escape or a controller's Action2 button toggles the pause.
 			if (Input.GetKeyDown (KeyCode.Escape) || InControl.InputManager.ActiveDevice.Action2.WasPressed) {
-			if (myhorseFun() && SpawnHorsesSS.flag  && !helppanel.activeInHierarchy && !controllerPanel.activeInHierarchy) {
+			if (AnyHorseRacing() && SpawnHorsesSS.flag  && !helppanel.activeInHierarchy && !controllerPanel.activeInHierarchy) {
 
 					if (!pause) {
 						Time.timeScale = 0f;
