@@ -6,7 +6,7 @@ using UnityEngine;
 public class DigeticUI : MonoBehaviour {
 
     GameObject cam;
-    bool flag;
+    bool ready;
     TextMesh horsename;
     GameObject child;
     [SerializeField]
@@ -16,7 +16,7 @@ public class DigeticUI : MonoBehaviour {
     {
         horsename = gameObject.GetComponentInChildren<TextMesh>();
         // Delayed half a second; the name and the camera are looked up then, and LateUpdate does
-        // nothing until flag is set.
+        // nothing until ready is set.
         Invoke("fun", 0.5f);
     }
 	
@@ -53,13 +53,13 @@ public class DigeticUI : MonoBehaviour {
             horsename.text = SaveData.saveData.GetString("jockeyname");
         }
 
-        flag = true;
+        ready = true;
 
     }
 
     void LateUpdate()
     {
-        if(flag && cam != null)
+        if(ready && cam != null)
         {
             if(cam.name == "MultipurposeCameraRig" || cam.name == "CameraFar")
             {
