@@ -6,7 +6,7 @@ using System.Collections;
 /// pass their limits.
 /// </summary>
 public class RainAudio : MonoBehaviour {
-	bool flag;
+	bool rainStarted;
 	bool end;
 	AudioSource a;
 	GameObject loading;
@@ -24,9 +24,9 @@ public class RainAudio : MonoBehaviour {
 			return;
 		}
 		if (SpawnHorses.flag || SpawnHorsesSS.flag) {
-			if (gameObject.tag == "Enemy" && !flag) {
+			if (gameObject.tag == "Enemy" && !rainStarted) {
 				a.Play ();
-				flag = true;
+				rainStarted = true;
 			}
 		}
 		// The race is treated as over when RankInfo.count passes 8 or RankInfoSS.count passes 6.
