@@ -5,7 +5,7 @@ public class Audience : MonoBehaviour
 {
     Animation anim;
     GameObject player;
-    string[] str = { "idle",  "applause", "applause2", "celebration", "celebration2", "celebration3" };
+    string[] clipNames = { "idle",  "applause", "applause2", "celebration", "celebration2", "celebration3" };
 
     void Start()
     {
@@ -33,7 +33,7 @@ public class Audience : MonoBehaviour
                 {
                     // The int overload excludes the upper bound, so 0..5 picks any of the six
                     // clips, idle included.
-                    anim.Play(str[Random.Range(0, 6)]);
+                    anim.Play(clipNames[Random.Range(0, 6)]);
                 }
                 else
                 {
