@@ -254,7 +254,6 @@ public class SpawnHorsesForest : MonoBehaviour {
                 scoreboardPanel.SetActive(false);
 
                 gamescorePanel.SetActive(false);
-                int kk = SaveData.saveData.GetInt("season");
                 Season11Next();
             }
         }
@@ -303,19 +302,19 @@ public class SpawnHorsesForest : MonoBehaviour {
                     scoreFlag = true;
 
                     int levelId = SaveData.saveData.GetInt("level");
-                    int soid = SaveData.saveData.GetInt("season");
+                    int seasonId = SaveData.saveData.GetInt("season");
                     // The key "s{season}l{level}" marks a level as done. Losses and the 1.8
                     // progress gain are counted only the first time a level is finished, but wins
                     // and races are counted every time.
-                    if (!SaveData.saveData.GetBool("s" + soid + "l" + levelId))
+                    if (!SaveData.saveData.GetBool("s" + seasonId + "l" + levelId))
                     {
                         if (SaveData.saveData.GetBool("dead"))
                         {
                             SaveData.saveData.SetInt("loseraces", (SaveData.saveData.GetInt("loseraces") + 1));
                         }
                         SaveData.saveData.SetFloat("gameprogress", (SaveData.saveData.GetFloat("gameprogress") + 1.8f));
-                        SaveData.saveData.SetBool("s" + soid + "l" + levelId, true);
-                        SaveData.saveData.SetBool("s" + soid + "l" + levelId, true);
+                        SaveData.saveData.SetBool("s" + seasonId + "l" + levelId, true);
+                        SaveData.saveData.SetBool("s" + seasonId + "l" + levelId, true);
                     }
                     if (SaveData.saveData.GetBool("win"))
                     {
@@ -384,16 +383,16 @@ public class SpawnHorsesForest : MonoBehaviour {
                         Time.timeScale = 1f;
 
                         int levelId = SaveData.saveData.GetInt("level");
-                        int soid = SaveData.saveData.GetInt("season");
-                        if (!SaveData.saveData.GetBool("s" + soid + "l" + levelId))
+                        int seasonId = SaveData.saveData.GetInt("season");
+                        if (!SaveData.saveData.GetBool("s" + seasonId + "l" + levelId))
                         {
                             if (SaveData.saveData.GetBool("dead"))
                             {
                                 SaveData.saveData.SetInt("loseraces", (SaveData.saveData.GetInt("loseraces") + 1));
                             }
                             SaveData.saveData.SetFloat("gameprogress", (SaveData.saveData.GetFloat("gameprogress") + 1.8f));
-                            SaveData.saveData.SetBool("s" + soid + "l" + levelId, true);
-                            SaveData.saveData.SetBool("s" + soid + "l" + levelId, true);
+                            SaveData.saveData.SetBool("s" + seasonId + "l" + levelId, true);
+                            SaveData.saveData.SetBool("s" + seasonId + "l" + levelId, true);
                         }
                         if (SaveData.saveData.GetBool("win"))
                         {
