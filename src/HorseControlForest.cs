@@ -337,8 +337,7 @@ public class HorseControlForest : MonoBehaviour
         {
             gameOverPanel.SetActive(true);
             funcheck();
-            var IsNextButtonSelected = GameObject.Find("next");
-            EventSystem.current.SetSelectedGameObject(IsNextButtonSelected);
+            EventSystem.current.SetSelectedGameObject(GameObject.Find("next"));
         }
         
     }
