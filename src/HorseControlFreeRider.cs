@@ -42,7 +42,7 @@ public class HorseControlFreeRider : MonoBehaviour {
 		
 		horse = GetComponent<Rigidbody>();
 		anim = GetComponent<Animator>();
-		anim.SetFloat("Random",(float)Random.Range(1, 6));
+		anim.SetFloat("Random",Random.Range(1, 6));
 		currentspeed  = 0;
 		
 		// Index 1 is the fast gallop loop and index 0 the slower trot loop, so audioClip needs at
