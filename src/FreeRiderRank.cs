@@ -85,7 +85,7 @@ public class FreeRiderRank : MonoBehaviour
 
 	List<info> list = new List<info>();
 
-	info obj;
+	info entry;
 
 	info[] rivals = new info[10];
 
@@ -107,14 +107,14 @@ public class FreeRiderRank : MonoBehaviour
 		if (!frs.gameover) {
 			currentJumps = frs.jump;
 			for (int i = 0; i < number.Length; i++) {
-				obj = new info ();
+				entry = new info ();
 				if (i == 6) {
-					obj.jumps = currentJumps;
+					entry.jumps = currentJumps;
 				} else {
-					obj.jumps = rivals [i].jumps;
+					entry.jumps = rivals [i].jumps;
 				}
-				obj.number = i + 1;
-				list.Add (obj);
+				entry.number = i + 1;
+				list.Add (entry);
 			}
 		}
 
@@ -191,8 +191,7 @@ public class FreeRiderRank : MonoBehaviour
 			StartCoroutine (GamesUp ());
 			// rank.text holds the last rank written while the race ran. A finish in the top three
 			// (rank 1 to 3) counts as a win.
-			int temp = int.Parse (rank.text);
-			if (temp < 4) {
+			if (int.Parse (rank.text) < 4) {
 				SaveData.saveData.SetBool ("win", true);
 			} else {
 				SaveData.saveData.SetBool ("win", false);
@@ -303,8 +302,7 @@ public class FreeRiderRank : MonoBehaviour
 	{
 		// Advances through levels 1 to 5 of the season; level 5 wraps back to 1 and returns to the
 		// menu. Any other value loads nothing.
-		int temp = SaveData.saveData.GetInt ("level");
-		switch (temp) {
+		switch (SaveData.saveData.GetInt ("level")) {
 		case 1:
 			SaveData.saveData.SetInt ("level", 2);
 			SaveData.saveData.SetString ("racetype", "freerider2");
