@@ -169,8 +169,7 @@ public class FreeRiderScore : MonoBehaviour
 			if (!collided) {
 				jump++;
 				jumps.text = lm.GetTextValue ("jump") + " : " + jump.ToString();
-				int temp = Random.Range (0, 10);
-				if (temp < 6) {
+				if (Random.Range (0, 10) < 6) {
 					aihorse.SendMessage ("CallSlow");
 				}
 			} else {
