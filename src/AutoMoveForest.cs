@@ -15,7 +15,7 @@ public class AutoMoveForest : MonoBehaviour {
     public GameObject aihorse;
     Waypoints[] wp;
     private NavMeshAgent agent;
-    bool flag = true;
+    bool canJump = true;
 
     public Transform ray;
     public GameObject[] gameMode;
@@ -165,13 +165,13 @@ public class AutoMoveForest : MonoBehaviour {
             }
 
             RaycastHit hit;
-            // flag blocks another jump trigger for 1 second, so one obstacle seen over several
+            // canJump blocks another jump trigger for 1 second, so one obstacle seen over several
             // physics steps fires only one jump.
-            if (Physics.Raycast(ray.position, ray.forward, out hit, 25) && hit.collider.tag == "obstacle" && flag)
+            if (Physics.Raycast(ray.position, ray.forward, out hit, 25) && hit.collider.tag == "obstacle" && canJump)
             {
                 
                 anim.SetTrigger("jump");
-                flag = false;
+                canJump = false;
                 Invoke("jumptrigger", 1f);
                 
                 
@@ -199,6 +199,6 @@ public class AutoMoveForest : MonoBehaviour {
 
     void jumptrigger()
     {
-        flag = true;
+        canJump = true;
     }
 }

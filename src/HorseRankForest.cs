@@ -67,20 +67,20 @@ public class HorseRankForest : MonoBehaviour {
     {
         while (true)
         {
-            Vector3 temp;
+            Vector3 checkpointForward;
             // The small course faces its own waypoints. On the big one, from index 51 on, the
             // facing check falls back to waypoint 0.
             if (gameModes[0].activeInHierarchy)
             {
-                 temp = waypointsmall[index].forward;
+                 checkpointForward = waypointsmall[index].forward;
             }
             else if (index < 51)
             {
-                 temp = waypointbig[index].forward;
+                 checkpointForward = waypointbig[index].forward;
             }
             else
             {
-                 temp = waypointbig[0].forward;
+                 checkpointForward = waypointbig[0].forward;
             }
             if (SpawnHorsesForest.flag && !SpawnHorsesForest.myhorse)
             {
@@ -89,7 +89,7 @@ public class HorseRankForest : MonoBehaviour {
                     wrongway.SetActive(false);
                     wrongside = false;
                 }
-                else if (Vector3.Angle(transform.forward, temp) > 130 && index <= checkindex)
+                else if (Vector3.Angle(transform.forward, checkpointForward) > 130 && index <= checkindex)
                 {
                     wrongway.SetActive(true);
                     wrongside = true;

@@ -86,18 +86,18 @@ public class HorseRankSS : MonoBehaviour
     {
         while (true)
         {
-            Vector3 temp;
+            Vector3 checkpointForward;
             if (gameModes[0].activeInHierarchy)       //Normal
             {
-                temp = waypointsNormal[index].forward;
+                checkpointForward = waypointsNormal[index].forward;
             }
             else if (gameModes[1].activeInHierarchy)  //Hurdle
             {
-                temp = waypointsHurdle[index].forward;
+                checkpointForward = waypointsHurdle[index].forward;
             }
             else    //Straight
             {
-                temp = waypointsStraight[index].forward;
+                checkpointForward = waypointsStraight[index].forward;
             }
 
             if(SpawnHorsesSS.flag)
@@ -109,7 +109,7 @@ public class HorseRankSS : MonoBehaviour
                     wrongway.SetActive(false);
                     wrongside = false;
                 }
-                else if (Vector3.Angle(transform.forward, temp) > 120f && index <= checkindex)
+                else if (Vector3.Angle(transform.forward, checkpointForward) > 120f && index <= checkindex)
                 {
                     wrongway.SetActive(true);
                     wrongside = true;

@@ -671,18 +671,18 @@ public class MenuControl : MonoBehaviour
         }
         msm.SaveGame();
     }
-    public void MusicSlider(Slider value)
+    public void MusicSlider(Slider slider)
     {
-        audioSources[0].volume = value.value;
+        audioSources[0].volume = slider.value;
 
 
 
-        SaveData.saveData.SetFloat("music", value.value);
+        SaveData.saveData.SetFloat("music", slider.value);
     }
-    public void SFXSlider(Slider value)
+    public void SFXSlider(Slider slider)
     {
-        audioSources[1].volume = gallop.volume = value.value;
-        SaveData.saveData.SetFloat("sfx", value.value);
+        audioSources[1].volume = gallop.volume = slider.value;
+        SaveData.saveData.SetFloat("sfx", slider.value);
     }
     /// <summary>
     /// Plays the effects source once so the new level can be heard, then saves.

@@ -188,19 +188,19 @@
 			
 		}
 
-		public void MusicSlider(Slider value){
+		public void MusicSlider(Slider slider){
 			
-			a [0].volume = value.value*0.4f;
-			SaveData.saveData.SetFloat ("music", value.value);
+			a [0].volume = slider.value*0.4f;
+			SaveData.saveData.SetFloat ("music", slider.value);
 		}
 
-		public void SFXSlider(Slider value){
+		public void SFXSlider(Slider slider){
 			for (int i = 1; i < a.Length; i++) {
-				a [i].volume = value.value;
+				a [i].volume = slider.value;
 			}
 			// The horse gets 60% of the effects value, e.g. 0.5 gives 0.3.
-			a[1].volume = value.value*0.6f;
-			SaveData.saveData.SetFloat ("sfx", value.value);
+			a[1].volume = slider.value*0.6f;
+			SaveData.saveData.SetFloat ("sfx", slider.value);
 		}
 
 		public void DeselectSlider(){

@@ -172,7 +172,7 @@ public class SpawnHorsesSS : MonoBehaviour
         startaccel2.SetActive(false);
         startaccel3.SetActive(false);
         startaccel4.SetActive(false);
-        // Stopped by name, so it must have been started by the same string name on line 101.
+        // Stopped by name, so it must have been started by the same string name above.
         StopCoroutine("StartAccelerationFun");
         if (bestime != null)
         {
@@ -228,14 +228,14 @@ public class SpawnHorsesSS : MonoBehaviour
         tFlag1 = tFlag2 = tFlag3 = tFlag4 = true;
         bool t11f, t12f, t21f, t22f, t31f, t32f, t41f, t42f;
         t11f = t12f = t21f = t22f = t31f = t32f = t41f = t42f = false;
-        float speedFactor = Random.Range(3.0f, 4.0f);
+        float speed = Random.Range(3.0f, 4.0f);
         while(true)
         {
             if (tFlag1)
             {
                 if (t11f)
                 {
-                    t11.anchoredPosition = Vector2.Lerp(t11.anchoredPosition, new Vector2(-bgWidth1, 0), Time.deltaTime * speedFactor);
+                    t11.anchoredPosition = Vector2.Lerp(t11.anchoredPosition, new Vector2(-bgWidth1, 0), Time.deltaTime * speed);
                     if (t11.anchoredPosition.x < -bgWidth1 + 1)
                     {
                         t11f = false;
@@ -243,7 +243,7 @@ public class SpawnHorsesSS : MonoBehaviour
                 }
                 else
                 {
-                    t11.anchoredPosition = Vector2.Lerp(t11.anchoredPosition, new Vector2(bgWidth1, 0), Time.deltaTime * speedFactor);
+                    t11.anchoredPosition = Vector2.Lerp(t11.anchoredPosition, new Vector2(bgWidth1, 0), Time.deltaTime * speed);
                     if (t11.anchoredPosition.x > bgWidth1 - 1)
                     {
                         t11f = true;
@@ -252,7 +252,7 @@ public class SpawnHorsesSS : MonoBehaviour
 
                 if (t12f)
                 {
-                    t12.anchoredPosition = Vector2.Lerp(t12.anchoredPosition, new Vector2(-bgWidth1, 0), Time.deltaTime * speedFactor);
+                    t12.anchoredPosition = Vector2.Lerp(t12.anchoredPosition, new Vector2(-bgWidth1, 0), Time.deltaTime * speed);
                     if (t12.anchoredPosition.x < -bgWidth1 + 1)
                     {
                         t12f = false;
@@ -260,7 +260,7 @@ public class SpawnHorsesSS : MonoBehaviour
                 }
                 else
                 {
-                    t12.anchoredPosition = Vector2.Lerp(t12.anchoredPosition, new Vector2(bgWidth1, 0), Time.deltaTime * speedFactor);
+                    t12.anchoredPosition = Vector2.Lerp(t12.anchoredPosition, new Vector2(bgWidth1, 0), Time.deltaTime * speed);
                     if (t12.anchoredPosition.x > bgWidth1 - 1)
                     {
                         t12f = true;
@@ -271,7 +271,7 @@ public class SpawnHorsesSS : MonoBehaviour
             {
                 if (t21f)
                 {
-                    t21.anchoredPosition = Vector2.Lerp(t21.anchoredPosition, new Vector2(-bgWidth2, 0), Time.deltaTime * speedFactor);
+                    t21.anchoredPosition = Vector2.Lerp(t21.anchoredPosition, new Vector2(-bgWidth2, 0), Time.deltaTime * speed);
                     if (t21.anchoredPosition.x < -bgWidth2 + 1)
                     {
                         t21f = false;
@@ -279,7 +279,7 @@ public class SpawnHorsesSS : MonoBehaviour
                 }
                 else
                 {
-                    t21.anchoredPosition = Vector2.Lerp(t21.anchoredPosition, new Vector2(bgWidth2, 0), Time.deltaTime * speedFactor);
+                    t21.anchoredPosition = Vector2.Lerp(t21.anchoredPosition, new Vector2(bgWidth2, 0), Time.deltaTime * speed);
                     if (t21.anchoredPosition.x > bgWidth2 - 1)
                     {
                         t21f = true;
@@ -287,7 +287,7 @@ public class SpawnHorsesSS : MonoBehaviour
                 }
                 if (t22f)
                 {
-                    t22.anchoredPosition = Vector2.Lerp(t22.anchoredPosition, new Vector2(-bgWidth2, 0), Time.deltaTime * speedFactor);
+                    t22.anchoredPosition = Vector2.Lerp(t22.anchoredPosition, new Vector2(-bgWidth2, 0), Time.deltaTime * speed);
                     if (t22.anchoredPosition.x < -bgWidth2 + 1)
                     {
                         t22f = false;
@@ -295,7 +295,7 @@ public class SpawnHorsesSS : MonoBehaviour
                 }
                 else
                 {
-                    t22.anchoredPosition = Vector2.Lerp(t22.anchoredPosition, new Vector2(bgWidth2, 0), Time.deltaTime * speedFactor);
+                    t22.anchoredPosition = Vector2.Lerp(t22.anchoredPosition, new Vector2(bgWidth2, 0), Time.deltaTime * speed);
                     if (t22.anchoredPosition.x > bgWidth2 - 1)
                     {
                         t22f = true;
@@ -307,7 +307,7 @@ public class SpawnHorsesSS : MonoBehaviour
             {
                 if (t31f)
                 {
-                    t31.anchoredPosition = Vector2.Lerp(t31.anchoredPosition, new Vector2(-bgWidth3, 0), Time.deltaTime * speedFactor);
+                    t31.anchoredPosition = Vector2.Lerp(t31.anchoredPosition, new Vector2(-bgWidth3, 0), Time.deltaTime * speed);
                     if (t31.anchoredPosition.x < -bgWidth3 + 1)
                     {
                         t31f = false;
@@ -315,7 +315,7 @@ public class SpawnHorsesSS : MonoBehaviour
                 }
                 else
                 {
-                    t31.anchoredPosition = Vector2.Lerp(t31.anchoredPosition, new Vector2(bgWidth3, 0), Time.deltaTime * speedFactor);
+                    t31.anchoredPosition = Vector2.Lerp(t31.anchoredPosition, new Vector2(bgWidth3, 0), Time.deltaTime * speed);
                     if (t31.anchoredPosition.x > bgWidth3 - 1)
                     {
                         t31f = true;
@@ -324,7 +324,7 @@ public class SpawnHorsesSS : MonoBehaviour
 
                 if (t32f)
                 {
-                    t32.anchoredPosition = Vector2.Lerp(t32.anchoredPosition, new Vector2(-bgWidth3, 0), Time.deltaTime * speedFactor);
+                    t32.anchoredPosition = Vector2.Lerp(t32.anchoredPosition, new Vector2(-bgWidth3, 0), Time.deltaTime * speed);
                     if (t32.anchoredPosition.x < -bgWidth3 + 1)
                     {
                         t32f = false;
@@ -332,7 +332,7 @@ public class SpawnHorsesSS : MonoBehaviour
                 }
                 else
                 {
-                    t32.anchoredPosition = Vector2.Lerp(t32.anchoredPosition, new Vector2(bgWidth3, 0), Time.deltaTime * speedFactor);
+                    t32.anchoredPosition = Vector2.Lerp(t32.anchoredPosition, new Vector2(bgWidth3, 0), Time.deltaTime * speed);
                     if (t32.anchoredPosition.x > bgWidth3 - 1)
                     {
                         t32f = true;
@@ -343,7 +343,7 @@ public class SpawnHorsesSS : MonoBehaviour
             {
                 if (t41f)
                 {
-                    t41.anchoredPosition = Vector2.Lerp(t41.anchoredPosition, new Vector2(-bgWidth4, 0), Time.deltaTime * speedFactor);
+                    t41.anchoredPosition = Vector2.Lerp(t41.anchoredPosition, new Vector2(-bgWidth4, 0), Time.deltaTime * speed);
                     if (t41.anchoredPosition.x < -bgWidth4 + 1)
                     {
                         t41f = false;
@@ -351,7 +351,7 @@ public class SpawnHorsesSS : MonoBehaviour
                 }
                 else
                 {
-                    t41.anchoredPosition = Vector2.Lerp(t41.anchoredPosition, new Vector2(bgWidth4, 0), Time.deltaTime * speedFactor);
+                    t41.anchoredPosition = Vector2.Lerp(t41.anchoredPosition, new Vector2(bgWidth4, 0), Time.deltaTime * speed);
                     if (t41.anchoredPosition.x > bgWidth4 - 1)
                     {
                         t41f = true;
@@ -360,7 +360,7 @@ public class SpawnHorsesSS : MonoBehaviour
 
                 if (t42f)
                 {
-                    t42.anchoredPosition = Vector2.Lerp(t42.anchoredPosition, new Vector2(-bgWidth4, 0), Time.deltaTime * speedFactor);
+                    t42.anchoredPosition = Vector2.Lerp(t42.anchoredPosition, new Vector2(-bgWidth4, 0), Time.deltaTime * speed);
                     if (t42.anchoredPosition.x < -bgWidth4 + 1)
                     {
                         t42f = false;
@@ -368,7 +368,7 @@ public class SpawnHorsesSS : MonoBehaviour
                 }
                 else
                 {
-                    t42.anchoredPosition = Vector2.Lerp(t42.anchoredPosition, new Vector2(bgWidth4, 0), Time.deltaTime * speedFactor);
+                    t42.anchoredPosition = Vector2.Lerp(t42.anchoredPosition, new Vector2(bgWidth4, 0), Time.deltaTime * speed);
                     if (t42.anchoredPosition.x > bgWidth4 - 1)
                     {
                         t42f = true;
