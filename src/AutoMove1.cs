@@ -66,7 +66,7 @@ public class AutoMove1 : MonoBehaviour
     {
         // Speeds stay untouched for the first eight seconds.
         yield return new WaitForSeconds(8f);
-        while (RankInfoSS.gameover == false && SpawnHorsesSS.flag == true)
+        while (RankInfoSS.gameover == false && SpawnHorsesSS.raceStarted == true)
         {
             // Whips when stamina is within 5 of whipValue, e.g. 120 gives 115..125, at most three
             // times.
@@ -104,7 +104,7 @@ public class AutoMove1 : MonoBehaviour
         yield return new WaitForSeconds(8f);
         if (gamescene)
         {
-            while (RankInfo.gameover == false && SpawnHorses.flag == true)
+            while (RankInfo.gameover == false && SpawnHorses.raceStarted == true)
             {
                 if (SlowMo.stamina < whipValue + 5f && SlowMo.stamina > whipValue - 5 && whipCount < 3)
                 {
@@ -241,7 +241,7 @@ public class AutoMove1 : MonoBehaviour
         // The horse stops being driven once three whips are counted.
         if (gamescene && whipCount < 3)
         {
-            if (SpawnHorsesSS.flag == true || SpawnHorses.flag == true)
+            if (SpawnHorsesSS.raceStarted == true || SpawnHorses.raceStarted == true)
             {
                 if (run)
                 {

@@ -151,7 +151,7 @@ public class AutoMoveForest : MonoBehaviour {
 
     void FixedUpdate()
     {
-        if (gamescene && SpawnHorsesForest.flag && run)
+        if (gamescene && SpawnHorsesForest.raceStarted && run)
         {
             // Keeps the current speed but points it along the horse's facing, so sideways drift
             // from collisions is removed each physics step.

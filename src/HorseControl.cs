@@ -116,7 +116,7 @@ public class HorseControl : MonoBehaviour
         
         // Runs once, on the first frame the race flag is up; ctrl keeps the coroutines from
         // starting again.
-        if (ctrl && SpawnHorses.flag)
+        if (ctrl && SpawnHorses.raceStarted)
         {
             StartCoroutine("boost");
             StartCoroutine("EmoFun");
@@ -124,7 +124,7 @@ public class HorseControl : MonoBehaviour
         }
         anim.SetFloat("Speed", horse.velocity.magnitude);
         // Input is ignored until boost sets start, and during slow motion or after death.
-        if (SpawnHorses.flag && start && !SlowMo.SlowMotion && !dead)
+        if (SpawnHorses.raceStarted && start && !SlowMo.SlowMotion && !dead)
         {
             // Devices without an accelerometer feed the turn animation from the gamepad stick
             // instead.
@@ -324,7 +324,7 @@ public class HorseControl : MonoBehaviour
     /// </summary>
     public void GallopFun()
     {
-        if (gameObject.activeInHierarchy && SpawnHorses.flag && start && !SlowMo.SlowMotion && !dead)
+        if (gameObject.activeInHierarchy && SpawnHorses.raceStarted && start && !SlowMo.SlowMotion && !dead)
         {
             if (currentspeed <= maxspeed)
             {
@@ -335,7 +335,7 @@ public class HorseControl : MonoBehaviour
     }
     public void JumpFun()
     {
-        if (gameObject.activeInHierarchy && SpawnHorses.flag && start && !SlowMo.SlowMotion && !dead)
+        if (gameObject.activeInHierarchy && SpawnHorses.raceStarted && start && !SlowMo.SlowMotion && !dead)
         {
             anim.SetTrigger("jump");
             jump = false;
@@ -344,7 +344,7 @@ public class HorseControl : MonoBehaviour
     }
     public void WhipFun()
     {
-        if (gameObject.activeInHierarchy && SpawnHorses.flag && start && !SlowMo.SlowMotion && !dead)
+        if (gameObject.activeInHierarchy && SpawnHorses.raceStarted && start && !SlowMo.SlowMotion && !dead)
         {
             anim.SetBool("WhipBeat", true);
             StopCoroutine("DisableBeat");

@@ -89,13 +89,13 @@ public class HorseControlForest : MonoBehaviour
     void Update()
     {
 
-        if (ctrl && SpawnHorsesForest.flag)
+        if (ctrl && SpawnHorsesForest.raceStarted)
         {
             StartCoroutine("boost");
             ctrl = false;
         }
         anim.SetFloat("Speed", horse.velocity.magnitude);
-        if (SpawnHorsesForest.flag && start)
+        if (SpawnHorsesForest.raceStarted && start)
         {
             anim.SetFloat("turn", InControl.InputManager.ActiveDevice.LeftStick.X);
             // After the game is over the horse trots forward at a fixed 10.
@@ -218,7 +218,7 @@ public class HorseControlForest : MonoBehaviour
     }
     public void GallopFun()
     {
-        if (SpawnHorsesForest.flag  && start)
+        if (SpawnHorsesForest.raceStarted  && start)
         {
             if (currentspeed <= maxspeed)
             {

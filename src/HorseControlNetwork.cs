@@ -55,7 +55,7 @@ public class HorseControlNetwork : NetworkBehaviour
 
 
         audioSource.clip = audioClip[1];
-		SpawnHorses.flag=true;
+		SpawnHorses.raceStarted=true;
 		StartCoroutine (CheckCam ());
 		currentspeed = 20;
     }
@@ -88,7 +88,7 @@ public class HorseControlNetwork : NetworkBehaviour
 		if(!isLocalPlayer)
 			return;
 			
-		if (ctrl && SpawnHorses.flag) {
+		if (ctrl && SpawnHorses.raceStarted) {
 			StartCoroutine("boost");
 			ctrl = false;
 		}
@@ -96,7 +96,7 @@ public class HorseControlNetwork : NetworkBehaviour
         anim.SetFloat("Speed", horse.velocity.magnitude);
         anim.SetFloat("Axis", Input.GetAxis("Horizontal"));
         
-        if (SpawnHorses.flag && start == true && SlowMo.SlowMotion == false &&dead==false)
+        if (SpawnHorses.raceStarted && start == true && SlowMo.SlowMotion == false &&dead==false)
         {
 
 

@@ -22,7 +22,7 @@ public class HorseControlSS : MonoBehaviour {
     public float maxspeed = 50f, accel = 5f, deaccel = 1f;
     private float currentspeed;
     /// <summary>
-    /// Per-slot start speeds, read by slot number in Start and again when SpawnHorsesSS.flag turns
+    /// Per-slot start speeds, read by slot number in Start and again when SpawnHorsesSS.raceStarted turns
     /// on.
     /// </summary>
     public static float s1, s2, s3, s4;
@@ -267,7 +267,7 @@ public class HorseControlSS : MonoBehaviour {
         {
             // Runs once, on the first physics step after spawning signals the start. ctrl then
             // stays false.
-            if (SpawnHorsesSS.flag)
+            if (SpawnHorsesSS.raceStarted)
             { 
                 if (gameObject.name.Substring(0, 1) == "1")
                 {
@@ -290,7 +290,7 @@ public class HorseControlSS : MonoBehaviour {
             }
         }
         anim.SetFloat("Speed", horse.velocity.magnitude);
-        if (SpawnHorsesSS.flag && start)
+        if (SpawnHorsesSS.raceStarted && start)
         {
             if (!SlowMoSS.SlowMotion)
             {

@@ -115,8 +115,8 @@ public class HorseRank : MonoBehaviour {
             {
                 checkpointForward = waypointsStraight[index].forward;
             }
-            // Runs only while SpawnHorses.flag is set and SpawnHorses.myhorse is not.
-            if (SpawnHorses.flag && !SpawnHorses.myhorse)
+            // Runs only while SpawnHorses.raceStarted is set and SpawnHorses.myhorse is not.
+            if (SpawnHorses.raceStarted && !SpawnHorses.myhorse)
             {
                 // Any time scale other than 1, such as a paused game, clears the warning so it
                 // does not stay on screen.

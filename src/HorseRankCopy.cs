@@ -85,7 +85,7 @@ public class HorseRankCopy : MonoBehaviour {
             // and no checkpoint was passed meanwhile, the horse is moving away from its target.
             if (distanceleft > wrongdistance && checkindex == index)
             {
-                if (SpawnHorses.flag && !RankInfo.gameover && distanceleft - wrongdistance > 1f)
+                if (SpawnHorses.raceStarted && !RankInfo.gameover && distanceleft - wrongdistance > 1f)
                 {
                     wrongway.SetActive(true);
                     wrongside = true;

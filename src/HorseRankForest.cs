@@ -82,7 +82,7 @@ public class HorseRankForest : MonoBehaviour {
             {
                  checkpointForward = waypointbig[0].forward;
             }
-            if (SpawnHorsesForest.flag && !SpawnHorsesForest.myhorse)
+            if (SpawnHorsesForest.raceStarted && !SpawnHorsesForest.myhorse)
             {
                 if (Time.timeScale != 1)
                 {

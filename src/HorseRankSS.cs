@@ -100,7 +100,7 @@ public class HorseRankSS : MonoBehaviour
                 checkpointForward = waypointsStraight[index].forward;
             }
 
-            if(SpawnHorsesSS.flag)
+            if(SpawnHorsesSS.raceStarted)
             {
                 // While the game is paused or slowed, the warning is hidden and checkpoint passes
                 // are not blocked.

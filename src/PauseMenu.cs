@@ -87,7 +87,7 @@
 			Time.timeScale = 1f;
 			// These race statics outlive scene loads, so they are reset before the scene is loaded
 			// again.
-			SpawnHorses.flag = false;
+			SpawnHorses.raceStarted = false;
 			RankInfo.timer = 0f;
 			SpawnHorses.myhorse = false;
 			RankInfo.count = 1;
@@ -102,7 +102,7 @@
 		public void Home(){
 		if (!this.loading) {
 			Time.timeScale = 1f;
-			SpawnHorses.flag = false;
+			SpawnHorses.raceStarted = false;
 			RankInfo.timer = 0f;
 			SpawnHorses.myhorse = false;
 			RankInfo.count = 1;
@@ -128,7 +128,7 @@
 		public void PauseFun(){
 		// Pausing is allowed only while the race is running and the player's horse has not
 		// finished, or in the two free-rider scenes once riding has started.
-		if (!SpawnHorses.myhorse && SpawnHorses.flag || (SceneManager.GetActiveScene().name == "112Free Rider day" || SceneManager.GetActiveScene().name == "111Free Rider open day") && HorseControlFreeRider.start) {
+		if (!SpawnHorses.myhorse && SpawnHorses.raceStarted || (SceneManager.GetActiveScene().name == "112Free Rider day" || SceneManager.GetActiveScene().name == "111Free Rider open day") && HorseControlFreeRider.start) {
 
 
 				if (!pause) {
@@ -166,7 +166,7 @@
 
 			// Escape or keypad Enter pauses and resumes the same way as PauseFun.
 			if (Input.GetKeyDown (KeyCode.Escape) || Input.GetKeyDown(KeyCode.KeypadEnter)) {
-			if (!SpawnHorses.myhorse && SpawnHorses.flag || (SceneManager.GetActiveScene().name == "112Free Rider day" || SceneManager.GetActiveScene().name == "111Free Rider open day") && HorseControlFreeRider.start) {
+			if (!SpawnHorses.myhorse && SpawnHorses.raceStarted || (SceneManager.GetActiveScene().name == "112Free Rider day" || SceneManager.GetActiveScene().name == "111Free Rider open day") && HorseControlFreeRider.start) {
 				
 				if (!pause) {
 					Time.timeScale = 0f;

@@ -74,7 +74,7 @@
 		public void Restart(){
 		if (!this.loading) {
 			Time.timeScale = 1f;
-			SpawnHorsesForest.flag = false;
+			SpawnHorsesForest.raceStarted = false;
 			RankInfoForest.timer = 0f;
 			SpawnHorsesForest.myhorse = false;
 			RankInfoForest.count = 1;
@@ -90,7 +90,7 @@
 			// Releases assets no longer referenced before the menu scene loads.
 			Resources.UnloadUnusedAssets ();
 			Time.timeScale = 1f;
-			SpawnHorsesForest.flag = false;
+			SpawnHorsesForest.raceStarted = false;
 			RankInfoForest.timer = 0f;
 			SpawnHorsesForest.myhorse = false;
 			RankInfoForest.count = 1;
@@ -116,7 +116,7 @@
 
 		public void PauseFun(){
 			// Pausing needs a running race that is not over and no help panel showing.
-			if (!RankInfoForest.gameover && (SpawnHorsesForest.flag) && !helppanel.activeInHierarchy) {
+			if (!RankInfoForest.gameover && (SpawnHorsesForest.raceStarted) && !helppanel.activeInHierarchy) {
 				if (!pause) {
 					Time.timeScale = 0f;
 					hudpanel.SetActive (false);
@@ -151,7 +151,7 @@
 
 
 			if (Input.GetKeyDown (KeyCode.Escape) || Input.GetKeyDown(KeyCode.KeypadEnter)) {
-				if (!RankInfoForest.gameover && (SpawnHorsesForest.flag) && !helppanel.activeInHierarchy) {
+				if (!RankInfoForest.gameover && (SpawnHorsesForest.raceStarted) && !helppanel.activeInHierarchy) {
 					if (!pause) {
 						Time.timeScale = 0f;
 						hudpanel.SetActive (false);
@@ -182,7 +182,7 @@
 				} 
 			}
 			// The help panel is closed as soon as the race starts.
-			if (SpawnHorsesForest.flag) {
+			if (SpawnHorsesForest.raceStarted) {
 				helppanel.SetActive (false);
 			}
 			

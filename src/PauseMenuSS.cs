@@ -60,7 +60,7 @@
 		}
 		public void Restart(){
 		Time.timeScale = 1f;
-			SpawnHorsesSS.flag = false;
+			SpawnHorsesSS.raceStarted = false;
 			RankInfoSS.timer = 0f;
 			SpawnHorsesSS.myhorse1 = false;
 			SpawnHorsesSS.myhorse2 = false;
@@ -76,7 +76,7 @@
 			StopAllCoroutines ();
 			Resources.UnloadUnusedAssets ();
 			Time.timeScale = 1f;
-			SpawnHorsesSS.flag = false;
+			SpawnHorsesSS.raceStarted = false;
 			RankInfoSS.timer = 0f;
 			SpawnHorsesSS.myhorse1 = false;
 			SpawnHorsesSS.myhorse2 = false;
@@ -140,7 +140,7 @@
 
 			// Escape or a controller's Action2 button toggles the pause.
 			if (Input.GetKeyDown (KeyCode.Escape) || InControl.InputManager.ActiveDevice.Action2.WasPressed) {
-			if (AnyHorseRacing() && SpawnHorsesSS.flag  && !helppanel.activeInHierarchy && !controllerPanel.activeInHierarchy) {
+			if (AnyHorseRacing() && SpawnHorsesSS.raceStarted  && !helppanel.activeInHierarchy && !controllerPanel.activeInHierarchy) {
 
 					if (!pause) {
 						Time.timeScale = 0f;
@@ -170,7 +170,7 @@
 				
 			} 
 			}
-			if (SpawnHorsesSS.flag) {
+			if (SpawnHorsesSS.raceStarted) {
 				helppanel.SetActive (false);
 			}
 		if (loadingPanel.activeInHierarchy) {

@@ -23,7 +23,7 @@ public class RainAudio : MonoBehaviour {
 			a.Stop();
 			return;
 		}
-		if (SpawnHorses.flag || SpawnHorsesSS.flag) {
+		if (SpawnHorses.raceStarted || SpawnHorsesSS.raceStarted) {
 			if (gameObject.tag == "Enemy" && !rainStarted) {
 				a.Play ();
 				rainStarted = true;

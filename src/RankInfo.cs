@@ -139,7 +139,7 @@ public class RankInfo : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Race clock runs only while horses are spawned and the result is not final.
-		if(SpawnHorses.flag && !stop){
+		if(SpawnHorses.raceStarted && !stop){
 			timer += Time.deltaTime;
 		}
 

@@ -107,7 +107,7 @@ public class RankInfoForest : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// Clock keeps running after the result is final, because this version has no stop check.
-		if (SpawnHorsesForest.flag) {
+		if (SpawnHorsesForest.raceStarted) {
 			timer += Time.deltaTime;
         }
 

@@ -141,7 +141,7 @@ public class RankInfoSS : MonoBehaviour {
 	}
 	// Update is called once per frame
 	void Update () {
-		if(SpawnHorsesSS.flag){
+		if(SpawnHorsesSS.raceStarted){
 			timer += Time.deltaTime;
         }
 

@@ -48,7 +48,7 @@ public class SlowMo : MonoBehaviour {
 		// Waits for the horses to spawn and then for staminaTime, because playerRigidbody is
 		// assigned in RollUp and must be set first.
 		yield return new WaitForSeconds(2f);
-		while(!SpawnHorses.flag)
+		while(!SpawnHorses.raceStarted)
 		{
 			yield return null;
 		}

@@ -12,7 +12,7 @@ public class SpawnHorses : MonoBehaviour {
 
     public static bool myhorse = false;
     public static bool scoreFlag = false;
-    public static bool flag = false;
+    public static bool raceStarted = false;
     public float finishtime;
     int milisec;
     int sec;
@@ -68,7 +68,7 @@ public class SpawnHorses : MonoBehaviour {
 
         languageManager.ChangeLanguage(SaveData.saveData.GetString("language"));
 
-        flag = false;
+        raceStarted = false;
 
         myhorse = false;
         scoreFlag = false;
@@ -141,7 +141,7 @@ public class SpawnHorses : MonoBehaviour {
         anim.Play();
         gunshot.Play();
 
-        flag = true;
+        raceStarted = true;
 
         // Clearing tFlag freezes both sliders where they are, so the gap read on the next line is
         // the one at the moment the gun fires, unless a press already froze them earlier.
@@ -264,7 +264,7 @@ public class SpawnHorses : MonoBehaviour {
 
     void FixedUpdate()
     {
-        if (flag)
+        if (raceStarted)
         {
             finishtime = RankInfo.timer;
             // Hundredths come from the fractional part. Example: 83.47 gives 47 hundredths, 83 %
@@ -308,7 +308,7 @@ public class SpawnHorses : MonoBehaviour {
             StartCoroutine(Loading("menu3d"));
             SaveData.saveData.SetBool("exit", true);
             panel.SetActive(false);
-            flag = false;
+            raceStarted = false;
             // RankInfo is static and outlives the scene, so the timer, count and gameover flag are
             // reset before leaving.
             RankInfo.timer = 0.0f;
@@ -423,7 +423,7 @@ public class SpawnHorses : MonoBehaviour {
                 StartCoroutine(Loading("menu3d"));
                 SaveData.saveData.SetBool("exit", true);
                 panel.SetActive(false);
-                flag = false;
+                raceStarted = false;
                 RankInfo.timer = 0.0f;
                 myhorse = false;
                 RankInfo.count = 1;
@@ -519,7 +519,7 @@ public class SpawnHorses : MonoBehaviour {
         if(!loading && gameoverBoard.activeInHierarchy && !loadingPanel.activeInHierarchy)
         {
             Time.timeScale = 1f;
-            flag = false;
+            raceStarted = false;
             RankInfo.timer = 0.0f;
             myhorse = false;
             RankInfo.count = 1;
@@ -604,7 +604,7 @@ public class SpawnHorses : MonoBehaviour {
 
             RankInfo.count = 1;
             RankInfo.gameover = false;
-            flag = false;
+            raceStarted = false;
             StartCoroutine(Loading(SceneManager.GetActiveScene().name));
             gameoverBoard.SetActive(false);
             msm.SaveGame();
@@ -642,7 +642,7 @@ public class SpawnHorses : MonoBehaviour {
 
             scoreFlag = true;
 
-            flag = false;
+            raceStarted = false;
 
             RankInfo.timer = 0.0f;
             myhorse = false;

@@ -8,7 +8,7 @@ using SmartLocalization;
 public class SpawnHorsesForest : MonoBehaviour {
 
     public Text time, distance;
-    public static bool flag = false;
+    public static bool raceStarted = false;
     public static bool myhorse = false;
     public static bool scoreFlag = false;
     public float finishtime;
@@ -50,7 +50,7 @@ public class SpawnHorsesForest : MonoBehaviour {
         // The music fade-in target; a muted music setting skips the fade-in in VolumeUp.
         volume = SaveData.saveData.GetFloat("music") * 0.6f;
 
-        flag = false;
+        raceStarted = false;
         myhorse = false;
         scoreFlag = false;
 
@@ -127,8 +127,8 @@ public class SpawnHorsesForest : MonoBehaviour {
 		gunshot.volume = SaveData.saveData.GetFloat ("sfx");
 		gunshot.Play ();
         StartCoroutine(VolumeUp());
-        // Setting flag turns on the race clock in FixedUpdate.
-        flag = true;
+        // Setting raceStarted turns on the race clock in FixedUpdate.
+        raceStarted = true;
 		bool trigger = true;
 		// Alpha goes 250, 245, … down to 5 in steps of 5, one step every 0.05 s, so the fade takes
 		// about 2.5 s. It stops at 5, so the byte cast never wraps below zero.
@@ -164,7 +164,7 @@ public class SpawnHorsesForest : MonoBehaviour {
 
 	private void FixedUpdate()
 	{
-		if(flag){
+		if(raceStarted){
             finishtime = RankInfoForest.timer;
 
             // Example: 75.42 s gives milisec 42 (hundredths), sec 15 and min 1, shown as
@@ -196,7 +196,7 @@ public class SpawnHorsesForest : MonoBehaviour {
 		SaveData.saveData.SetBool("exit", true);
 		panel.SetActive(false);
 
-		flag = false;
+		raceStarted = false;
 		RankInfoForest.timer = 0f;
 		RankInfoForest.gameover = false;
 		RankInfoForest.count = 1;
@@ -230,7 +230,7 @@ public class SpawnHorsesForest : MonoBehaviour {
                     SaveData.saveData.SetBool("exit", true);
                     panel.SetActive(false);
 
-                    flag = false;
+                    raceStarted = false;
                     RankInfoForest.timer = 0f;
                     RankInfoForest.gameover = false;
                     RankInfoForest.count = 1;
@@ -292,7 +292,7 @@ public class SpawnHorsesForest : MonoBehaviour {
                 {
                     Time.timeScale = 1f;
 
-                    flag = false;
+                    raceStarted = false;
                     RankInfoForest.timer = 0f;
                     RankInfoForest.gameover = false;
                     RankInfoForest.count = 1;
@@ -349,7 +349,7 @@ public class SpawnHorsesForest : MonoBehaviour {
                     msm.SaveGame();
                     Time.timeScale = 1f;
 
-                    flag = false;
+                    raceStarted = false;
                     RankInfoForest.timer = 0f;
                     RankInfoForest.gameover = false;
                     RankInfoForest.count = 1;
@@ -401,7 +401,7 @@ public class SpawnHorsesForest : MonoBehaviour {
 
                         SaveData.saveData.SetInt("races", (SaveData.saveData.GetInt("races") + 1));
 
-                        flag = false;
+                        raceStarted = false;
                         RankInfoForest.timer = 0f;
                         RankInfoForest.gameover = false;
                         RankInfoForest.count = 1;

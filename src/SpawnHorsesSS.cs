@@ -17,7 +17,7 @@ public class SpawnHorsesSS : MonoBehaviour
     /// them to false because statics outlive a scene reload.
     /// </summary>
     public static bool myhorse1, myhorse2, myhorse3, myhorse4;
-    public static bool flag = false;
+    public static bool raceStarted = false;
     public float finishtime;
     int milisec, sec, min;
     public GameObject startGate;
@@ -53,7 +53,7 @@ public class SpawnHorsesSS : MonoBehaviour
     void Start()
     {
         msm = FindObjectOfType<MobileDataManager>();
-        flag = false;
+        raceStarted = false;
         myhorse1 = false;
         myhorse2 = false;
         myhorse3 = false;
@@ -75,7 +75,7 @@ public class SpawnHorsesSS : MonoBehaviour
         // Music is capped at 60% of the saved setting; VolumeUp fades up to this target.
         volume = SaveData.saveData.GetFloat("music") * 0.6f;
         lm = SmartLocalization.LanguageManager.Instance;
-        flag = false;
+        raceStarted = false;
         myhorse1 = false;
         myhorse2 = false;
         myhorse3 = false;
@@ -149,7 +149,7 @@ public class SpawnHorsesSS : MonoBehaviour
         anim.Play();
         gunshot.Play();
         StartCoroutine(VolumeUp());
-        flag = true;
+        raceStarted = true;
         // Clearing these flags freezes every meter that is still moving, so the reading below uses
         // wherever each marker stands at the start.
         tFlag1 = tFlag2 = tFlag3 = tFlag4 = false;
@@ -381,7 +381,7 @@ public class SpawnHorsesSS : MonoBehaviour
     //show clock
     void FixedUpdate()
     {
-        if (flag == true)
+        if (raceStarted == true)
         {
             finishtime = RankInfoSS.timer;
             //finish timer
@@ -449,7 +449,7 @@ public class SpawnHorsesSS : MonoBehaviour
         if (gameoverBoard.activeInHierarchy || panel.activeInHierarchy)
         {
             Time.timeScale = 1;
-            flag = false;
+            raceStarted = false;
             RankInfoSS.timer = 0;
             myhorse1 = false;
             myhorse2 = false;
@@ -478,7 +478,7 @@ public class SpawnHorsesSS : MonoBehaviour
             myhorse4 = false;
             RankInfoSS.count = 1;
             RankInfoSS.gameover = false;
-            flag = false;
+            raceStarted = false;
             gameoverBoard.SetActive(false);
             StartCoroutine(Loading(SceneManager.GetActiveScene().name));
             msm.SaveGame();
@@ -501,7 +501,7 @@ public class SpawnHorsesSS : MonoBehaviour
         if(gameoverBoard.activeInHierarchy)
         {
             Time.timeScale = 1;
-            flag = false;
+            raceStarted = false;
             RankInfoSS.timer = 0;
 
             myhorse1 = false;

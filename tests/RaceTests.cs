@@ -168,7 +168,7 @@ namespace Tests
 
             Play.Commands("call PauseMenu.Restart");
             Assert.Equal("13desert_normal_rain", Scene());
-            Assert.False(SpawnHorses.flag);
+            Assert.False(SpawnHorses.raceStarted);
             Assert.Equal(0f, RankInfo.timer);
             Play.Commands(StartRace.Concat(new[] { "wait 4", "call PauseMenu.Home" }).ToArray());
             Assert.Equal("menu3d", Scene());

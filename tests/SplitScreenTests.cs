@@ -40,7 +40,7 @@ namespace Tests
                 "call MenuControl.S1Straight", "wait 3");
             Assert.Equal("m12city_straight_day", SceneManager.GetActiveScene().name);
             Play.Commands("wait 2", "key Space", "wait 8");
-            Assert.True(SpawnHorsesSS.flag);
+            Assert.True(SpawnHorsesSS.raceStarted);
             if (players == 2)
             {
                 Assert.Equal(new Rect(0, 0.5f, 1, 0.5f), View(1));
